@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AmbientNoiseLoop : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		if(!RollAudio.isSoundOn()){
+           	audio.mute = true;
+        }
+	}
+}

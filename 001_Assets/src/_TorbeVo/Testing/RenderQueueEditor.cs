@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof (MeshFilter))]
+[RequireComponent(typeof (MeshRenderer))]
+public class RenderQueueEditor : MonoBehaviour {
+
+}
