@@ -1,0 +1,16 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Test helpers: an empty scene, and frames run for a span of game time.
+static class Scene {
+	public static void Clear() {
+		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null)) Object.DestroyImmediate(t.gameObject);
+		Time.timeScale = 1;
+	}
+	public static void Run(float seconds) {
+		for (float t = 0; t < seconds; t += Time.step) Loop.Frame();
+	}
+}
