@@ -46,7 +46,7 @@ public class PanelButtons : MonoBehaviour
     private void TryNext()
     {
         int nextWorld = LevelManager.NextWorldID();
-        if (NativeBridge.purchaseStatus == RollEnums.StoreCheck.Ready)
+        if (NativeBridge.purchaseStatus == RollEnums.PurchaseStatus.Ready)
         {
             switch (LevelManager.currentMode)
             {
@@ -76,7 +76,7 @@ public class PanelButtons : MonoBehaviour
                         {
                             ModalWindow.instance.DisplayUnlock(Localization.GetText("currentStoryBlock") + Localization.GetText("offerUnlock", RollData.AvailableUnlocks().ToString()), PayToUnlock);
                         }
-                        else if (NativeBridge.StoreCheck() && RollStore.DefaultUnlockProduct() != RollEnums.RSKU.ERROR)
+                        else if (NativeBridge.StoreCheck() && RollStore.DefaultUnlockProduct() != RollEnums.RSKU.VOID)
                         {
                             ModalWindow.instance.DisplayStoreLink(Localization.GetText("currentStoryBlock") + Localization.GetText("unlockStoreHint"), StoreUnlockJump);
                         }

@@ -610,7 +610,7 @@ public static class RollData
 			{
 				ChallengeStatus cStatus = CurrentPlayer().challengeProgress[i];
 				
-				if (cStatus.achieved && ChallengeID.GetWorldID(i) == worldID)
+				if (cStatus.achieved && LevelManager.ChallengeWorldID(i) == worldID)
 				{
 					count ++;
 				}

@@ -105,7 +105,7 @@ public class StoryBtn : MonoBehaviour {
 		if( RollAudio.isSoundOn() ) { audio.PlayOneShot(rejectSound); }
 
 		// Setup block for non-unlock device
-		if ( NativeBridge.purchaseStatus == RollEnums.PurchaseStatus.Idle ) {
+		if ( NativeBridge.purchaseStatus != RollEnums.PurchaseStatus.Waiting ) {
 			
 				// Check if it's special and unlock
 			if ( LevelManager.CheckStoryUnlockable(worldID, levelID) ) {

@@ -1,0 +1,4 @@
+public class RollLanguage {
+	public string english;
+	public string spanish;
+}
