@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class TrebuchetTests {
+public class PropsTests {
 	[Fact]
 	public void DelayedLaunchThrowsTheKegHalfASecondLater() {
 		Scene.Clear();
@@ -31,5 +31,22 @@ public class TrebuchetTests {
 		thrown = GameObject.Find("Keg(Clone)");
 		Assert.Equal(new Vector3(0, 70, -70), thrown.rigidbody.velocity);
 		Assert.True(thrown.transform.position.y > 40);
+	}
+
+	[Fact]
+	public void RubbleOfAStoryBuildingGoesAfterFiveSeconds() {
+		Scene.Load("Challenge_00_Too_Easy");
+		GameObject rubble = new GameObject("Rubble");
+		rubble.AddComponent<BuildingDead>();
+		Scene.Run(5.1f);
+		Assert.True(rubble.activeSelf);
+
+		Scene.Load("Story_00_00");
+		rubble = new GameObject("Rubble");
+		rubble.AddComponent<BuildingDead>();
+		Scene.Run(4.9f);
+		Assert.True(rubble.activeSelf);
+		Scene.Run(0.2f);
+		Assert.False(rubble.activeSelf);
 	}
 }
