@@ -1,6 +1,99 @@
-// The start of Roll: does the host's part that Unity would do. Filled in by the issue on the start.
+// The start of Roll: does the host's part that Unity would do. It builds the root objects of each scene the game
+// loads (from the views under 001_Assets/Resources/Scenes), runs the frames, and reads typed commands from standard input.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
 public static class Program {
+	static readonly CultureInfo en = CultureInfo.InvariantCulture;
+
 	public static int Main(string[] args) {
+		string release = args.Length > 0 ? args[0] : "Droid_GooglePlay";
+		GameObject settings = (GameObject)Resources.Load("Scenes/Start");
+		settings.GetComponentsInChildren<GameSettings>(true)[0].releaseVersion = (RollEnums.RollRelease)Enum.Parse(typeof(RollEnums.RollRelease), release);
+		Application.sceneBuilder = Build;
+		Application.LoadLevel("Start");
+		Run(3);
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			string[] word = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (word.Length == 0 || word[0].StartsWith("#")) continue;
+			Console.WriteLine("> " + line.Trim());
+			switch (word[0]) {
+				case "quit": return 0;
+				case "wait": Run(float.Parse(word[1], en)); break;
+				case "show": Show(); break;
+				case "tap": Tap(word[1], word.Length > 2 ? int.Parse(word[2]) : 1); break;
+				case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), word[1], true)); Loop.Frame(); break;
+				case "press": Input.buttonsDown.Add(word[1]); Loop.Frame(); break;
+				case "tilt": Input.acceleration = new Vector3(float.Parse(word[1], en), float.Parse(word[2], en), -1); Loop.Frame(); break;
+				case "touch": TouchAt(new Vector2(float.Parse(word[1], en), float.Parse(word[2], en))); break;
+				case "release": Release(); break;
+				default: Console.WriteLine("Unknown command: " + word[0]); break;
+			}
+		}
 		return 0;
+	}
+
+	// Builds the root objects of a scene: its view, when there is one.
+	static void Build(string scene) {
+		GameObject view = (GameObject)Resources.Load("Scenes/" + scene);
+		if (view == null) {
+			Console.WriteLine("No scene " + scene);
+			return;
+		}
+		Loop.Build(view);
+	}
+
+	static void Run(float seconds) {
+		for (float t = 0; t < seconds; t += Time.step) Loop.Frame();
+	}
+
+	static T[] Active<T>() where T : Component {
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+	}
+
+	static string Name(Component c) { return c.name.Replace("(Clone)", ""); }
+
+	// The Nth active button of that name (1 when not given) whose collider, if any, can be hit.
+	static void Tap(string name, int n) {
+		UIButton button = Active<UIButton>().Where(b => Name(b) == name && b.controlIsEnabled && !b.IsHidden() && (!b.collider || b.collider.enabled)).Skip(n - 1).FirstOrDefault();
+		if (button == null) {
+			Console.WriteLine("No button " + name);
+			return;
+		}
+		if (GameObject.Find("BlockAll")) {
+			Console.WriteLine("Blocked");
+			return;
+		}
+		POINTER_INFO p = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP, targetObj = button };
+		button.OnInput(ref p);
+		Loop.Frame();
+	}
+
+	// One finger, and the mouse with it.
+	static void TouchAt(Vector2 at) {
+		bool down = Input.touchList.Count == 0;
+		Input.touchList = new System.Collections.Generic.List<UnityEngine.Touch> { new UnityEngine.Touch { position = at, phase = down ? TouchPhase.Began : TouchPhase.Moved } };
+		Input.mousePosition = at;
+		Input.mouseDown[0] = down;
+		Input.mouseHeld[0] = true;
+		Loop.Frame();
+	}
+
+	static void Release() {
+		Input.touchList = Input.touchList.Select(t => new UnityEngine.Touch { position = t.position, phase = TouchPhase.Ended }).ToList();
+		Input.mouseUp[0] = true;
+		Input.mouseHeld[0] = false;
+		Loop.Frame();
+	}
+
+	static void Show() {
+		Console.WriteLine("Scene: " + Application.loadedLevelName);
+		if (ModalWindow.isOpen) Console.WriteLine("Modal: " + ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text);
+		foreach (SpriteText t in Active<SpriteText>().Where(t => !t.IsHidden() && t.Text.Length > 0))
+			Console.WriteLine("Text " + Name(t) + ": " + t.Text.Replace("\n", " / "));
+		Console.WriteLine("Buttons: " + string.Join(", ", Active<UIButton>().Where(b => b.controlIsEnabled && !b.IsHidden()).GroupBy(Name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 	}
 }

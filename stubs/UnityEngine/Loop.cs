@@ -69,6 +69,9 @@ namespace UnityEngine {
 			if (pendingLevel != null) LoadLevel();
 		}
 
+		// Builds a scene from its view: each child of the view's root becomes a root object of the scene.
+		public static void Build(GameObject view) { Prefabs.Copy(view, null, null, true); }
+
 		// What becomes active is woken (Awake once, then OnEnable); what stops being active gets OnDisable and loses its coroutines.
 		internal static void Activation(IEnumerable<MonoBehaviour> now, ICollection<MonoBehaviour> before) {
 			foreach (MonoBehaviour b in now.ToList()) {

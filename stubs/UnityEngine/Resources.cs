@@ -6,6 +6,7 @@
 //   	tag: theBall           under an object: tag, layer, active, position, rotation (Euler angles), scale
 //   	+SpriteText            a component, by class name
 //   		text: Hello          under a component: a field or property and its value
+//   		products.0.price: 1  a member of a list's element or of a serializable object, by a dotted path
 // Values: numbers, true/false, enum names, vectors and colours as numbers apart ("1 0 0 1"), lists split by " | ".
 // An object or component is named by its path in the file ("/" is the root, "/Child/Sub" below it);
 // anything else in an object-typed field is a path under Resources (another prefab, a sound, a material).
@@ -118,20 +119,44 @@ namespace UnityEngine {
 				}
 				throw new ArgumentException("No game object setting " + key);
 			}
-			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			if (key.Contains(".")) {
+				string[] path = key.Split('.');
+				for (int i = 0; i < path.Length - 1; i++) owner = Inner(owner, path[i]);
+				key = path[path.Length - 1];
+			}
 			FieldInfo f = null;
 			PropertyInfo p = null;
-			for (Type t = owner.GetType(); t != null && f == null && p == null; t = t.BaseType) {
-				f = t.GetField(key, all | BindingFlags.DeclaredOnly);
-				p = t.GetProperty(key, all | BindingFlags.DeclaredOnly);
-			}
-			if (f == null && p == null) throw new ArgumentException("No member " + key + " in " + owner.GetType().Name);
+			Member(owner, key, out f, out p);
 			Type type = f != null ? f.FieldType : p.PropertyType;
 			Action set = () => {
 				object v = Parse(value, type, root());
 				if (f != null) f.SetValue(owner, v); else p.SetValue(owner, v);
 			};
 			if (Refers(type)) late.Add(set); else set();
+		}
+
+		static void Member(object owner, string key, out FieldInfo f, out PropertyInfo p) {
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			f = null;
+			p = null;
+			for (Type t = owner.GetType(); t != null && f == null && p == null; t = t.BaseType) {
+				f = t.GetField(key, all);
+				p = t.GetProperty(key, all);
+			}
+			if (f == null && p == null) throw new ArgumentException("No member " + key + " in " + owner.GetType().Name);
+		}
+		// A list's element by its index (made when missing), or a member's object.
+		static object Inner(object owner, string key) {
+			int index;
+			IList list = owner as IList;
+			if (list != null && int.TryParse(key, out index)) {
+				while (list.Count <= index) list.Add(Activator.CreateInstance(Element(list.GetType()), true));
+				return list[index];
+			}
+			FieldInfo f;
+			PropertyInfo p;
+			Member(owner, key, out f, out p);
+			return f != null ? f.GetValue(owner) : p.GetValue(owner);
 		}
 
 		static Type Element(Type t) { return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null; }
@@ -199,7 +224,8 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static Object Copy(Object original, Vector3? position, Quaternion? rotation) {
+		internal static Object Copy(Object original, Vector3? position, Quaternion? rotation, bool scene = false) {
+			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component comp = original as Component;
 			GameObject src = comp != null ? comp.gameObject : original as GameObject;
 			if (src == null) {
@@ -218,6 +244,15 @@ namespace UnityEngine {
 					foreach (FieldInfo f in Fields(pair.Key.GetType())) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
 					InitSerialized(pair.Value);
 				}
+			if (scene) {
+				foreach (Transform t in root.transform.children.ToList()) {
+					t.parentTransform = null;
+					root.transform.children.Remove(t);
+					Loop.Activation(t.gameObject.Behaviours(true), new MonoBehaviour[0]);
+				}
+				Loop.DestroyNow(root);
+				return null;
+			}
 			Loop.Activation(root.Behaviours(true), new MonoBehaviour[0]);
 			return comp != null ? (Object)map[comp] : root;
 		}
