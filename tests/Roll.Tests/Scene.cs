@@ -12,6 +12,7 @@ static class Scene {
 	}
 	// A scene of that name with nothing in it; the level's mode, world and level as LevelManager reads them from the name.
 	public static void Load(string name) {
+		Time.timeScale = 1;
 		Application.LoadLevel(name);
 		Loop.Frame();
 		LevelManager.setBySceneName();
