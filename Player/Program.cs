@@ -37,7 +37,7 @@ public static class Program {
 	}
 
 	// Builds the root objects of a scene: its view, when there is one.
-	static void Build(string scene) {
+	public static void Build(string scene) {
 		GameObject view = (GameObject)Resources.Load("Scenes/" + scene);
 		if (view == null) {
 			Console.WriteLine("No scene " + scene);

@@ -4,8 +4,20 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Test helpers: an empty scene, and frames run for a span of game time.
+// Test helpers: an empty scene, the game booted as Player boots it, and frames run for a span of game time.
 static class Scene {
+	static Scene() {
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "roll-tests-" + System.Environment.ProcessId);
+		System.IO.Directory.CreateDirectory(data);
+		System.Environment.SetEnvironmentVariable("ROLL_DATA", data);
+	}
+	// The start scene initialises the game once; after that the menu is loaded as a level returns to it.
+	public static void Boot() {
+		Clear();
+		Application.sceneBuilder = Program.Build;
+		Application.LoadLevel(RollModel.gameHasInitialized ? "RollMenu" : "Start");
+		Run(3);
+	}
 	public static void Clear() {
 		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null)) Object.DestroyImmediate(t.gameObject);
 		Time.timeScale = 1;
