@@ -63,7 +63,8 @@ public static class Program {
 			Console.WriteLine("No button " + name);
 			return;
 		}
-		if (GameObject.Find("BlockAll")) {
+		// The purchase cover takes every touch; a dialog's or the store's dim takes those behind it.
+		if (GameObject.Find("BlockAll") || Active<PackedSprite>().Any(f => Name(f) == "ModalFade" && f.transform.position.z < button.transform.position.z)) {
 			Console.WriteLine("Blocked");
 			return;
 		}
