@@ -36,9 +36,10 @@ public static class Program {
 		return 0;
 	}
 
-	// Builds the root objects of a scene: its view, when there is one.
+	// Builds the root objects of a scene from its view: a level's scene from the view of its kind (Story, Challenge, Reward).
 	public static void Build(string scene) {
-		GameObject view = (GameObject)Resources.Load("Scenes/" + scene);
+		string kind = scene.EndsWith("_Reward") ? "Reward" : scene.Split('_')[0];
+		GameObject view = (GameObject)(Resources.Load("Scenes/" + scene) ?? Resources.Load("Scenes/" + kind));
 		if (view == null) {
 			Console.WriteLine("No scene " + scene);
 			return;

@@ -224,9 +224,16 @@ namespace UnityEngine {
 						if (!trigger && body.isKinematic) continue;
 						Vector3 relative = body.velocity - (otherBody ? otherBody.velocity : Vector3.zero);
 						if (!trigger) {
-							body.transform.position += n * depth;
-							float into = Vector3.Dot(body.velocity, n);
-							if (into < 0) body.velocity -= n * into;
+							// Against a moving body the push and the loss of speed are shared by mass; against anything else the body takes them all.
+							bool shared = otherBody && !otherBody.isKinematic;
+							float share = shared ? otherBody.mass / (body.mass + otherBody.mass) : 1;
+							body.transform.position += n * depth * share;
+							if (shared) otherBody.transform.position -= n * depth * (1 - share);
+							float into = Vector3.Dot(relative, n);
+							if (into < 0) {
+								body.velocity -= n * into * share;
+								if (shared) otherBody.velocity += n * into * (1 - share);
+							}
 						}
 						Tuple<Collider, Collider, bool> key = mine.GetHashCode() < other.GetHashCode() ? Tuple.Create(mine, other, trigger) : Tuple.Create(other, mine, trigger);
 						if (!now.ContainsKey(key)) now[key] = relative;

@@ -12,4 +12,11 @@ public class LevelDirection : MonoBehaviour
 	{
 		target = transform.Find( "Target" );
 	}
+
+	//the ball entering this zone points the wrong-way arrow at the zone's target
+	void OnTriggerEnter( Collider c )
+	{
+		if( c.CompareTag( "theBall" ) && LevelManager.levelController )
+			LevelManager.levelController.wrongWayArrow.SetTarget( target );
+	}
 }
