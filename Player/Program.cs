@@ -58,7 +58,7 @@ public static class Program {
 	static string Name(Component c) { return c.name.Replace("(Clone)", ""); }
 
 	// The Nth active button of that name (1 when not given) whose collider, if any, can be hit.
-	static void Tap(string name, int n) {
+	public static void Tap(string name, int n) {
 		UIButton button = Active<UIButton>().Where(b => Name(b) == name && b.controlIsEnabled && !b.IsHidden() && (!b.collider || b.collider.enabled)).Skip(n - 1).FirstOrDefault();
 		if (button == null) {
 			Console.WriteLine("No button " + name);

@@ -59,16 +59,14 @@ public class RollSprite : MonoBehaviour {
 		}
 	}
 	void btnSetup(){
-		if(btn){
-			btn.SetInputDelegate(InputDel);
-		}
-		else{
+		if(!btn){
 			btn = this.gameObject.AddComponent<UIButton3D>();
-			bx = this.gameObject.GetComponent<BoxCollider>();
-			if(bx == null){
-				bx = this.gameObject.AddComponent<BoxCollider>();
-				bx.size += new Vector3(0,0,1);
-			}
+		}
+		btn.SetInputDelegate(InputDel);
+		bx = this.gameObject.GetComponent<BoxCollider>();
+		if(bx == null){
+			bx = this.gameObject.AddComponent<BoxCollider>();
+			bx.size += new Vector3(0,0,1);
 		}
 			
 	}

@@ -11,12 +11,21 @@ static class Scene {
 		System.IO.Directory.CreateDirectory(data);
 		System.Environment.SetEnvironmentVariable("ROLL_DATA", data);
 	}
-	// The start scene initialises the game once; after that the menu is loaded as a level returns to it.
+	// The start scene initialises the game once; after that the player is reset and the menu loaded as a level returns to it.
 	public static void Boot() {
 		Clear();
 		Application.sceneBuilder = Program.Build;
+		if (RollModel.gameHasInitialized) RollData.ResetCurrentPlayer();
 		Application.LoadLevel(RollModel.gameHasInitialized ? "RollMenu" : "Start");
 		Run(3);
+	}
+	public static void Tap(string button, float seconds = 1, int n = 1) {
+		Program.Tap(button, n);
+		Run(seconds);
+	}
+	public static void Key(KeyCode key) {
+		Input.keysDown.Add(key);
+		Run(1);
 	}
 	public static void Clear() {
 		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null)) Object.DestroyImmediate(t.gameObject);

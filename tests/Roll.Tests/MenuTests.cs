@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests {
+	static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
+
+	[Fact]
+	public void StoryWorldsOpenFromTheTitleAndBackReturns() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Assert.True(GameObject.Find("Story_0").activeInHierarchy);
+		Scene.Tap("RightArrow");
+		Assert.True(GameObject.Find("Story_1").activeInHierarchy);
+		Assert.Null(GameObject.Find("Story_0"));
+		Scene.Key(KeyCode.Escape);
+		Assert.True(GameObject.Find("Story_0").activeInHierarchy);
+		Scene.Key(KeyCode.Menu);
+		Assert.True(GameObject.Find("StoryButton").activeInHierarchy);
+		Assert.Null(GameObject.Find("Story_0"));
+	}
+
+	[Fact]
+	public void LockedLevelTellsItsRequirement() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Scene.Tap("LevelSelectBtn", 1, 3);
+		Assert.True(ModalWindow.isOpen);
+		Assert.StartsWith("Get two stars or more on Jungle Level 2 to unlock Jungle Level 3!", Message());
+		Scene.Key(KeyCode.Escape);
+		Assert.False(ModalWindow.isOpen);
+	}
+
+	[Fact]
+	public void SoundSettingIsSaved() {
+		Scene.Boot();
+		Scene.Tap("MenuButton");
+		Scene.Tap("SettingsButton");
+		Scene.Tap("SoundToggler");
+		Assert.False(RollAudio.isSoundOn());
+		RollData.Load();
+		Assert.False(RollAudio.isSoundOn());
+	}
+}

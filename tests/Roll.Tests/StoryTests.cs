@@ -1,0 +1,38 @@
+using UnityEngine;
+using Xunit;
+
+public class StoryTests {
+	static void Play(bool steerAway) {
+		Scene.Tap("LevelSelectBtn", 4);
+		Scene.Tap("HitArea", 3);
+		if (GameObject.Find("CloseButton")) Scene.Tap("CloseButton", 0.1f);
+		if (steerAway) {
+			Input.acceleration = new Vector3(0.05f, 0, -1);
+			Scene.Run(1);
+			Input.acceleration = Vector3.zero;
+		}
+		Scene.Run(35);
+	}
+
+	[Fact]
+	public void SmashingToTheFinishSavesScoreStarsAndUnlockAndALowerScoreKeepsThem() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Play(false);
+		Assert.False(GameObject.Find("Villager1"));
+		Assert.False(GameObject.Find("Hut1"));
+		PostgamePanel results = Object.FindObjectOfType<PostgamePanel>();
+		LevelScores scores = results.levelScores;
+		Assert.Equal(7000, scores.destructionScore + scores.comboScore);
+		Assert.True(scores.timeBonus > 0);
+		Assert.Equal(scores.finalScore, RollData.GetPlayerHighScore(0, 0));
+		Assert.Equal(2, RollData.GetPlayerStars(0, 0));
+		Assert.True(RollData.CheckIfStoryUnlocked(0, 1));
+
+		Scene.Tap("ReplayButton", 1);
+		Play(true);
+		Assert.True(Object.FindObjectOfType<PostgamePanel>().levelScores.finalScore < scores.finalScore);
+		Assert.Equal(scores.finalScore, RollData.GetPlayerHighScore(0, 0));
+		Assert.Equal(2, RollData.GetPlayerStars(0, 0));
+	}
+}
