@@ -96,6 +96,9 @@ public static class Program {
 		if (ModalWindow.isOpen) Console.WriteLine("Modal: " + ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text);
 		foreach (SpriteText t in Active<SpriteText>().Where(t => !t.IsHidden() && t.Text.Length > 0))
 			Console.WriteLine("Text " + Name(t) + ": " + t.Text.Replace("\n", " / "));
-		Console.WriteLine("Buttons: " + string.Join(", ", Active<UIButton>().Where(b => b.controlIsEnabled && !b.IsHidden()).GroupBy(Name).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
+		Console.WriteLine("Screens: " + string.Join(", ", Active<MenuScreen>().Select(Name)));
+		// A button whose own picture is switched off (a toggle's "off" overlay, say) is marked undrawn.
+		Console.WriteLine("Buttons: " + string.Join(", ", Active<UIButton>().Where(b => b.controlIsEnabled && !b.IsHidden())
+			.Select(b => Name(b) + (b.renderer && !b.renderer.enabled ? " (undrawn)" : "")).GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 	}
 }
