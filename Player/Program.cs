@@ -44,6 +44,11 @@ public static class Program {
 			Console.WriteLine("No scene " + scene);
 			return;
 		}
+		// A challenge's scene names its board: Challenge_WW_Name.
+		if (kind == "Challenge" && !scene.EndsWith("_Reward")) {
+			ChallengeInfo board = LevelManager.challengeLevels[int.Parse(scene.Substring(10, 2))].First(c => "Challenge_" + scene.Substring(10, 2) + "_" + c.name.Replace(" ", "_") == scene);
+			view.GetComponentsInChildren<Level>(true)[0].challengeID = board.ID;
+		}
 		Loop.Build(view);
 	}
 
@@ -75,7 +80,7 @@ public static class Program {
 	}
 
 	// One finger, and the mouse with it.
-	static void TouchAt(Vector2 at) {
+	public static void TouchAt(Vector2 at) {
 		bool down = Input.touchList.Count == 0;
 		Input.touchList = new System.Collections.Generic.List<UnityEngine.Touch> { new UnityEngine.Touch { position = at, phase = down ? TouchPhase.Began : TouchPhase.Moved } };
 		Input.mousePosition = at;
@@ -84,7 +89,7 @@ public static class Program {
 		Loop.Frame();
 	}
 
-	static void Release() {
+	public static void Release() {
 		Input.touchList = Input.touchList.Select(t => new UnityEngine.Touch { position = t.position, phase = TouchPhase.Ended }).ToList();
 		Input.mouseUp[0] = true;
 		Input.mouseHeld[0] = false;

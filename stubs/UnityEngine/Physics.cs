@@ -206,6 +206,11 @@ namespace UnityEngine {
 			List<Collider> colliders = Colliders().ToList();
 			List<Rigidbody> bodies = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).Where(r => r).ToList();
 			Dictionary<Tuple<Collider, Collider, bool>, Vector3> now = new Dictionary<Tuple<Collider, Collider, bool>, Vector3>();
+			// Fast bodies move in substeps of at most half a metre, so that they don't pass through what they meet.
+			float fastest = bodies.Select(b => b.velocity.magnitude).DefaultIfEmpty(0).Max();
+			int steps = Mathf.Clamp(Mathf.CeilToInt(fastest * dt / 0.5f), 1, 16);
+			dt /= steps;
+			for (int step = 0; step < steps; step++)
 			foreach (Rigidbody body in bodies) {
 				if (!body.isKinematic) {
 					if (body.useGravity) body.velocity += gravity * dt;

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,13 +10,21 @@ static class Scene {
 		System.IO.Directory.CreateDirectory(data);
 		System.Environment.SetEnvironmentVariable("ROLL_DATA", data);
 	}
-	// The start scene initialises the game once; after that the player is reset and the menu loaded as a level returns to it.
+	// The start scene initialises the game once; after that the player is reset and the menu opens on its title screen.
 	public static void Boot() {
-		Clear();
 		Application.sceneBuilder = Program.Build;
-		if (RollModel.gameHasInitialized) RollData.ResetCurrentPlayer();
-		Application.LoadLevel(RollModel.gameHasInitialized ? "RollMenu" : "Start");
-		Run(3);
+		if (!RollModel.gameHasInitialized) {
+			Clear();
+			Application.LoadLevel("Start");
+		} else {
+			if (ModalWindow.isOpen) ModalWindow.instance.Dismiss();
+			Time.timeScale = 1;
+			RollModel.gameIsPaused = false;
+			RollData.ResetCurrentPlayer();
+			LevelManager.ResetUnlockInfo();
+			LevelManager.loadLevelDirect("RollMenu");
+		}
+		Run(5);
 	}
 	public static void Tap(string button, float seconds = 1, int n = 1) {
 		Program.Tap(button, n);
@@ -27,13 +34,16 @@ static class Scene {
 		Input.keysDown.Add(key);
 		Run(1);
 	}
+	// Loading a scene with nothing in it leaves only what the game keeps across scenes.
 	public static void Clear() {
-		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null)) Object.DestroyImmediate(t.gameObject);
 		Time.timeScale = 1;
+		Application.LoadLevel("Empty");
+		Loop.Frame();
 	}
 	// A scene of that name with nothing in it; the level's mode, world and level as LevelManager reads them from the name.
 	public static void Load(string name) {
-		Time.timeScale = 1;
+		Application.sceneBuilder = null;
+		Clear();
 		Application.LoadLevel(name);
 		Loop.Frame();
 		LevelManager.setBySceneName();

@@ -9,6 +9,7 @@ public class ChallengeBtn : MonoBehaviour {
 	public SpriteText numberText;
 	public GameObject unlockableOverlay;
 	public GameObject wonOverlay;
+	public GameObject lockedOverlay;
 
 	private MenuSystem menuSystem;
 
@@ -35,6 +36,7 @@ public class ChallengeBtn : MonoBehaviour {
 		levelButton.ResetDelegates();
 		bool isUnlockable = false;
 		wonOverlay.SetActive(RollData.CheckIfChallengeWon(worldID, levelID));
+		lockedOverlay.SetActive(!unlocked);
 
 		if ( worldID >= 1 && !RollData.CheckForCompleteVersion() ) { // Complete version delegate
 			levelButton.SetTapDelegate( PurchaseCompleteClick,true,false );
