@@ -62,9 +62,14 @@ public static class Program {
 
 	static string Name(Component c) { return c.name.Replace("(Clone)", ""); }
 
+	// The buttons that a touch can reach: active, enabled, shown, and with their collider, if any, switched on.
+	static System.Collections.Generic.IEnumerable<UIButton> Buttons() {
+		return Active<UIButton>().Where(b => b.controlIsEnabled && !b.IsHidden() && (!b.collider || b.collider.enabled));
+	}
+
 	// The Nth active button of that name (1 when not given) whose collider, if any, can be hit.
 	public static void Tap(string name, int n) {
-		UIButton button = Active<UIButton>().Where(b => Name(b) == name && b.controlIsEnabled && !b.IsHidden() && (!b.collider || b.collider.enabled)).Skip(n - 1).FirstOrDefault();
+		UIButton button = Buttons().Where(b => Name(b) == name).Skip(n - 1).FirstOrDefault();
 		if (button == null) {
 			Console.WriteLine("No button " + name);
 			return;
@@ -103,7 +108,7 @@ public static class Program {
 			Console.WriteLine("Text " + Name(t) + ": " + t.Text.Replace("\n", " / "));
 		Console.WriteLine("Screens: " + string.Join(", ", Active<MenuScreen>().Select(Name)));
 		// A button whose own picture is switched off (a toggle's "off" overlay, say) is marked undrawn.
-		Console.WriteLine("Buttons: " + string.Join(", ", Active<UIButton>().Where(b => b.controlIsEnabled && !b.IsHidden())
+		Console.WriteLine("Buttons: " + string.Join(", ", Buttons()
 			.Select(b => Name(b) + (b.renderer && !b.renderer.enabled ? " (undrawn)" : "")).GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
 	}
 }

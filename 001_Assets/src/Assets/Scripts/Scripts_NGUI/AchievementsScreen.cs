@@ -15,7 +15,7 @@ public class AchievementsScreen : MenuScreen {
 		ListAchievements(transform, AchievementManager.allAchievements);
 	}
 
-	//a row under the list for each achievement: its name, description and progress
+	//a row under the list for each achievement: its name, description and progress (a bar and a percentage)
 	public static void ListAchievements (Transform list, AchievementInfo[] achievements) {
 		foreach (Transform row in list) {
 			if (row.name == "AchievementRow(Clone)") {
@@ -28,6 +28,7 @@ public class AchievementsScreen : MenuScreen {
 				Transform row = CW.NewGO("GUI/AchievementRow", list, new Vector3(0, 60f - 14f * count++, -1f)).transform;
 				row.Find("Name").GetComponent<SpriteText>().Text = a.name;
 				row.Find("Description").GetComponent<SpriteText>().Text = a.description;
+				row.Find("Progress").GetComponent<SpriteText>().Text = Mathf.FloorToInt(RollData.PlayerAchievementProgress(a.ID)) + "%";
 				row.Find("ProgressBar").GetComponent<ProgressBar>().Init(1, AchievementManager.GetAchievedPercentage(a.ID, RollData.CurrentPlayer().achievements[a.ID]), 60f);
 			}
 		}
