@@ -28,7 +28,7 @@ public class AchievementsScreen : MenuScreen {
 				Transform row = CW.NewGO("GUI/AchievementRow", list, new Vector3(0, 60f - 14f * count++, -1f)).transform;
 				row.Find("Name").GetComponent<SpriteText>().Text = a.name;
 				row.Find("Description").GetComponent<SpriteText>().Text = a.description;
-				row.Find("Progress").GetComponent<SpriteText>().Text = Mathf.FloorToInt(RollData.PlayerAchievementProgress(a.ID)) + "%";
+				row.Find("Progress").GetComponent<SpriteText>().Text = Mathf.Min(100, Mathf.FloorToInt(RollData.PlayerAchievementProgress(a.ID))) + "%";
 				row.Find("ProgressBar").GetComponent<ProgressBar>().Init(1, AchievementManager.GetAchievedPercentage(a.ID, RollData.CurrentPlayer().achievements[a.ID]), 60f);
 			}
 		}
