@@ -10,7 +10,7 @@ static class Scene {
 		System.IO.Directory.CreateDirectory(data);
 		System.Environment.SetEnvironmentVariable("ROLL_DATA", data);
 	}
-	// The start scene initialises the game once; after that the player is reset and the menu opens on its title screen.
+	// The start scene initialises the game once; after that a new save is made and the menu opens on its title screen.
 	public static void Boot() {
 		Application.sceneBuilder = Program.Build;
 		if (!RollModel.gameHasInitialized) {
@@ -18,9 +18,12 @@ static class Scene {
 			Application.LoadLevel("Start");
 		} else {
 			if (ModalWindow.isOpen) ModalWindow.instance.Dismiss();
+			RollStore.Close();
 			Time.timeScale = 1;
+			Run(1);
 			RollModel.gameIsPaused = false;
-			RollData.ResetCurrentPlayer();
+			foreach (string save in System.IO.Directory.GetFiles(Application.persistentDataPath)) System.IO.File.Delete(save);
+			RollData.Load();
 			LevelManager.ResetUnlockInfo();
 			LevelManager.loadLevelDirect("RollMenu");
 		}

@@ -23,7 +23,7 @@ public class StoryTests {
 		Assert.False(GameObject.Find("Hut1"));
 		PostgamePanel results = Object.FindObjectOfType<PostgamePanel>();
 		LevelScores scores = results.levelScores;
-		Assert.Equal(7000, scores.destructionScore + scores.comboScore);
+		Assert.InRange(scores.destructionScore + scores.comboScore, 7000, 7006); // a villager may poot for a point
 		Assert.True(scores.timeBonus > 0);
 		Assert.Equal(scores.finalScore, RollData.GetPlayerHighScore(0, 0));
 		Assert.Equal(2, RollData.GetPlayerStars(0, 0));

@@ -128,7 +128,7 @@ public class RollStore : MonoBehaviour {
 			_backButton.gameObject.SetActive(true);
 		} else {
 			Debug.Log("target " + (string)target);
-			Debug.Log("targetConfirmed " + target.confirmed);
+			Debug.Log("targetConfirmed " + (target != null && target.confirmed));
 			Debug.Log("isOpen " + _storeDetailView.isOpen);
 			ModalWindow.instance.Display(Localization.GetText("showProductError"));
 		}
