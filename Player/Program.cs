@@ -50,6 +50,9 @@ public static class Program {
 			view.GetComponentsInChildren<Level>(true)[0].challengeID = board.ID;
 		}
 		Loop.Build(view);
+		// On the OUYA the gamepad's pointer and cursor keys live in an object the menu scene holds and that stays.
+		if (scene == "RollMenu" && RollModel.releaseVersion == RollEnums.RollRelease.Droid_OUYA && !GameObject.Find("OuyaControls"))
+			Loop.Build((GameObject)Resources.Load("Scenes/OuyaControls"));
 	}
 
 	static void Run(float seconds) {

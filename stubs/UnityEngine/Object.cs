@@ -109,7 +109,15 @@ namespace UnityEngine {
 		internal void Step() {
 			while (!done && owner) {
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext()) {
+				bool more;
+				try {
+					more = top.MoveNext();
+				} catch (Exception e) {
+					// As in Unity, an exception ends the coroutine and is logged.
+					Debug.LogException(e);
+					break;
+				}
+				if (!more) {
 					stack.Pop();
 					if (stack.Count == 0) done = true;
 					continue;
