@@ -1,0 +1,25 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class RewardTests {
+	static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
+
+	[Fact]
+	public void ChestKeepsItsRequirementUntilTheWorldIsWonThenOpensTheReward() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Scene.Tap("RewardButton");
+		Assert.Equal(Localization.GetText("storyWorldRewardRequirement", "Jungle"), Message());
+		Scene.Key(KeyCode.Escape);
+
+		for (int level = 0; level < 3; level++) RollData.WinStory(0, level);
+		RollModel.menuSystem.ResetWorldElements();
+		Scene.Tap("RewardButton", 6);
+		Assert.Equal("Story_00_Reward", Application.loadedLevelName);
+		Assert.True(LevelManager.levelController.rewardLevel);
+		Scene.Tap("PictureButton", 5);
+		Assert.Equal("A screenshot was saved to your photo album!", Message());
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Gallery", "Victory Screenshot.png")));
+	}
+}
