@@ -26,7 +26,7 @@ public class DependantSwap : MonoBehaviour
 			replacementInstance.SetActive( true );
 			
 			if( doesAddPoints )
-				RollFX.spawnPoints( pointValue, dependantReplacement.transform.position );
+				RollFX.spawnPoints( pointValue, replacementInstance.transform.position );
 			
 			foreach( int achievementID in levelAchievementIDs )
 				AchievementManager.IncrementAchievement(achievementID);
