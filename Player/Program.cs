@@ -27,6 +27,7 @@ public static class Program {
 				case "tap": Tap(word[1], word.Length > 2 ? int.Parse(word[2]) : 1); break;
 				case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), word[1], true)); Loop.Frame(); break;
 				case "press": Input.buttonsDown.Add(word[1]); Loop.Frame(); break;
+				case "stick": Input.axes["LX"] = float.Parse(word[1], en); Input.axes["LY"] = float.Parse(word[2], en); Loop.Frame(); break;
 				case "tilt": Input.acceleration = new Vector3(float.Parse(word[1], en), float.Parse(word[2], en), -1); Loop.Frame(); break;
 				case "touch": TouchAt(new Vector2(float.Parse(word[1], en), float.Parse(word[2], en))); break;
 				case "release": Release(); break;
@@ -110,6 +111,7 @@ public static class Program {
 		foreach (SpriteText t in Active<SpriteText>().Where(t => !t.IsHidden() && t.Text.Length > 0))
 			Console.WriteLine("Text " + Name(t) + ": " + t.Text.Replace("\n", " / "));
 		Console.WriteLine("Screens: " + string.Join(", ", Active<MenuScreen>().Select(Name)));
+		if (ControlPointManager.focusGroup != null && ControlPointManager.focusGroup.Current()) Console.WriteLine("Focus: " + Name(ControlPointManager.focusGroup.Current()));
 		// A button whose own picture is switched off (a toggle's "off" overlay, say) is marked undrawn.
 		Console.WriteLine("Buttons: " + string.Join(", ", Buttons()
 			.Select(b => Name(b) + (b.renderer && !b.renderer.enabled ? " (undrawn)" : "")).GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));

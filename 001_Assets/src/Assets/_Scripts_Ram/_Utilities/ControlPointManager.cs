@@ -25,36 +25,83 @@ public static class ControlPointManager
 		controlPointInitialized = true;
 	}
 	
+	private static bool controlsDisabled = false;
+	
+	//the cursor works only where it was initialised (OUYA), and only on a group that exists
 	public static void EnterGroup(ControlGroup newGroup)
 	{
+		if (!controlPointInitialized || newGroup == null)
+		{
+			return;
+		}
+		controlPath.Remove(newGroup);
+		controlPath.Add(newGroup);
+		focusGroup = newGroup;
+		PointToSprite(false);
 	}
 	
 	public static void ExitCurrent()
 	{
+		if (!controlPointInitialized || controlPath.Count == 0)
+		{
+			return;
+		}
+		controlPath.RemoveLast();
+		focusGroup = controlPath.Count > 0 ? controlPath.Last() : null;
+		if (focusGroup != null)
+		{
+			PointToSprite(false);
+		}
 	}
 	
 	public static void Reset()
 	{
+		if (!controlPointInitialized)
+		{
+			return;
+		}
+		controlPath.Clear();
+		focusGroup = null;
 	}
 	
 	public static void Next()
 	{
+		if (controlPointInitialized && !controlsDisabled && focusGroup != null)
+		{
+			focusGroup.Next();
+			PointToSprite(true);
+		}
 	}
 	
 	public static void Previous()
 	{
+		if (controlPointInitialized && !controlsDisabled && focusGroup != null)
+		{
+			focusGroup.Previous();
+			PointToSprite(true);
+		}
 	}
 	
 	public static void Select()
 	{
+		if (controlPointInitialized && !controlsDisabled && focusGroup != null && focusGroup.Current() != null)
+		{
+			if (RollAudio.isSoundOn())
+			{
+				controlAudio.PlayOneShot(cursorSelectSound);
+			}
+			focusGroup.Current().ActivateImmediately();
+		}
 	}
 	
 	public static void Disable()
 	{
+		controlsDisabled = true;
 	}
 	
 	public static void Enable()
 	{
+		controlsDisabled = false;
 	}
 	
 	private static void ValidateCursor()
