@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -119,5 +120,201 @@ public class PropsTests {
 		Scene.Run(1);
 		Assert.False(second.activeSelf);
 		Assert.Equal(2, corpse.chainBonus.getLength());
+	}
+	static GameObject Zone(string name, float z, float length) {
+		GameObject g = new GameObject(name);
+		g.transform.position = new Vector3(0, 2, z);
+		BoxCollider box = g.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(40, 10, length);
+		return g;
+	}
+
+	// Jungle level 1 with the ball rolling from its start line.
+	static void RollingJungle1() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Scene.Tap("LevelSelectBtn", 4);
+		Scene.Tap("HitArea", 3);
+	}
+
+	[Fact]
+	public void ZonesTheBallRollsThroughDimItCountAnAchievementChangeTheSkyAndSmashAHouseByItsDoor() {
+		RollingJungle1();
+		Zone("Dim", 35, 12).AddComponent<LightChange>();
+		Zone("Stuntman", 30, 2).AddComponent<AchievementCollider>().levelAchievementIDs = new[] { 24 };
+		GameObject shed = new GameObject("Shed");
+		shed.transform.position = new Vector3(30, 2, 32);
+		shed.AddComponent<BoxCollider>();
+		shed.AddComponent<Building>();
+		GameObject door = Zone("Door", 32, 2);
+		door.transform.parent = shed.transform;
+		door.AddComponent<BuildingSubTrigger>();
+		GameObject lamp = new GameObject("Lamp");
+		lamp.transform.position = new Vector3(30, 5, 32);
+		DependantSwap swap = shed.AddComponent<DependantSwap>();
+		swap.dependant = lamp;
+		swap.dependantReplacement = (GameObject)Resources.Load("Scenes/Props/HutDead");
+		Material sky = new Material();
+		Camera.main.gameObject.AddComponent<Skybox>().material = sky;
+		Zone("Music", 30, 2).AddComponent<MusicChange>();
+		Scene.Tap("CloseButton", 2.2f);
+		Assert.Equal(0.5f, GameObject.Find("our-hero").renderer.material.color.r, 2);
+		Assert.True(RollData.CurrentPlayer().achievements[24].achieved);
+		Assert.False(shed.activeSelf);
+		Assert.False(lamp.activeSelf);
+		Assert.Equal(lamp.transform.position, GameObject.Find("HutDead(Clone)").transform.position);
+		Assert.InRange(sky.GetFloat("_Blend"), 0.01f, 0.99f);
+		Scene.Run(1.5f);
+		Assert.Equal(1f, GameObject.Find("our-hero").renderer.material.color.r, 2);
+	}
+
+	[Fact]
+	public void TheMothershipEndingHidesTheLevelAndCrashesTheShip() {
+		RollingJungle1();
+		GameObject ending = Zone("MothershipEnding", 30, 2);
+		MothershipDestruct destruct = ending.AddComponent<MothershipDestruct>();
+		new GameObject("ExplosionSource").transform.parent = ending.transform;
+		destruct.hero = GameObject.Find("our-hero");
+		destruct.mothershipBuildings = new GameObject("Buildings");
+		destruct.mothershipCharacters = new GameObject("Characters");
+		destruct.mothershipScenery = new GameObject("Scenery");
+		destruct.masterCommand = new GameObject("Command");
+		destruct.CeilingRings = new GameObject("Rings");
+		destruct.mothership = new GameObject("Mothership");
+		destruct.animationTarget = new GameObject("CrashSite");
+		destruct.animationTarget.AddComponent<AudioSource>();
+		destruct.animationTarget.transform.position = new Vector3(0, -50, 300);
+		destruct.mothershipAmbient = destruct.mothership.AddComponent<AudioSource>();
+		Scene.Tap("CloseButton", 7);
+		Assert.False(destruct.hero.activeSelf);
+		Assert.False(destruct.mothershipBuildings.activeSelf);
+		Scene.Run(10);
+		Assert.True(destruct.animationTarget.activeSelf);
+		Assert.True(destruct.mothership.transform.position.y < -50);
+	}
+
+	[Fact]
+	public void SmallPropsAnimateFollowAndTidyThemselves() {
+		Scene.Boot();
+		Scene.Load("Story_00_00");
+		GameObject cloth = new GameObject("Cloth");
+		cloth.AddComponent<ClothFall>();
+		GameObject bird = new GameObject("Bird");
+		bird.AddComponent<Bird>();
+		GameObject ball = new GameObject("Ball");
+		ball.transform.position = new Vector3(3, 1, 7);
+		GameObject shadow = new GameObject("Shadow");
+		shadow.SetActive(false);
+		shadow.AddComponent<HeroShadow>().targetTransform = ball.transform;
+		shadow.SetActive(true);
+		GameObject debris = new GameObject("Debris");
+		debris.layer = 5;
+		debris.AddComponent<DelayCollisions>();
+		GameObject fancy = new GameObject("Fancy");
+		fancy.AddComponent<QualityDependent>();
+		GameObject snow = new GameObject("Snow");
+		snow.transform.parent = new GameObject("Camera").transform;
+		snow.AddComponent<ParticleSystem>();
+		snow.AddComponent<Snow>();
+		GameObject nested = new GameObject("Nested");
+		nested.transform.position = new Vector3(5, 0, 5);
+		nested.AddComponent<NestedPrefab>().originalPrefab = ((GameObject)Resources.Load("Scenes/Props/HutDead")).transform;
+		Scene.Run(0.5f);
+		Assert.Equal(0.01f, cloth.transform.localScale.z, 3);
+		Assert.Equal(new Vector3(3, 6, 7), shadow.transform.position);
+		Assert.Equal(13, debris.layer);
+		Assert.True(fancy && !fancy.GetComponent<QualityDependent>());
+		Assert.False(snow);
+		Assert.False(nested);
+		Assert.Equal(new Vector3(5, 0, 5), GameObject.Find("HutDead(Clone)").transform.position);
+		float roll = bird.transform.eulerAngles.z;
+		Scene.Run(0.6f);
+		Assert.Equal(5, debris.layer);
+		Assert.NotEqual(roll, bird.transform.eulerAngles.z, 1);
+	}
+
+	[Fact]
+	public void SteamSparklesAndTheValhallaBlastsComeFromTheEffectPools() {
+		EmptyStoryLevel();
+		GameObject vent = new GameObject("Vent");
+		vent.AddComponent<MeshRenderer>();
+		vent.AddComponent<SteamSource>();
+		GameObject pad = new GameObject("BoostPad");
+		new GameObject("FX_Origin").transform.parent = pad.transform;
+		GameObject sparkles = new GameObject("Sparkles");
+		sparkles.transform.parent = pad.transform;
+		sparkles.AddComponent<MeshRenderer>();
+		sparkles.AddComponent<BoostSparkles>();
+		GameObject valhalla = new GameObject("Valhalla");
+		valhalla.SetActive(false);
+		valhalla.AddComponent<ValhalaExplode>().explosionPoints = new[] { vent.transform };
+		valhalla.SetActive(true);
+		Scene.Run(1.05f);
+		foreach (string pool in new[] { "SteamPool", "SparklesPool", "ExplosionPool" })
+			Assert.Contains(GameObject.Find(pool).transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void BillboardsFaceTheCameraAndRenderTweaksApply() {
+		Scene.Boot();
+		Scene.Load("Story_00_00");
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.transform.position = new Vector3(0, 10, -20);
+		GameObject tree = new GameObject("Tree");
+		tree.transform.position = new Vector3(10, 0, 0);
+		tree.AddComponent<MeshRenderer>();
+		tree.AddComponent<SpriteXZ>();
+		Material glassMaterial = new Material();
+		GameObject glass = new GameObject("Glass");
+		glass.SetActive(false);
+		glass.AddComponent<MeshRenderer>().sharedMaterial = glassMaterial;
+		glass.AddComponent<SetRenderQueue>();
+		glass.SetActive(true);
+		GameObject sign = new GameObject("Sign");
+		sign.SetActive(false);
+		Mesh quad = sign.AddComponent<MeshFilter>().mesh;
+		quad.vertices = new Vector3[2];
+		quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 1) };
+		sign.AddComponent<UVoffset>().xOffset = 0.5f;
+		sign.SetActive(true);
+		GameObject walls = new GameObject("Walls");
+		walls.SetActive(false);
+		foreach (string name in new[] { "WallA", "WallB" }) {
+			GameObject wall = new GameObject(name);
+			wall.transform.parent = walls.transform;
+			wall.AddComponent<MeshFilter>().mesh.vertices = new Vector3[3];
+			wall.AddComponent<MeshRenderer>();
+		}
+		walls.AddComponent<MeshMergerStatic>();
+		walls.SetActive(true);
+		Scene.Run(0.1f);
+		Vector3 toCamera = new Vector3(-10, 0, -20).normalized;
+		Assert.True(Vector3.Dot(tree.transform.forward, toCamera) > 0.99f);
+		Assert.Equal(3000, glassMaterial.renderQueue);
+		Assert.Equal(new Vector2(1.5f, 1), sign.GetComponent<MeshFilter>().mesh.uv[1]);
+		Assert.Equal(6, walls.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.False(walls.transform.Find("WallA").renderer);
+	}
+
+	[Fact]
+	public void TheDevScreenshotToolPausesAndSavesScreenshotsInADevelopmentBuild() {
+		Scene.Boot();
+		Scene.Load("Story_00_00");
+		RollModel.isDevelopmentBuild = true;
+		try {
+			new GameObject("DevTools").AddComponent<DevScreenshot>();
+			Scene.Run(0.1f);
+			Scene.Key(KeyCode.Tab);
+			Assert.Equal(0, Time.timeScale);
+			Input.keysDown.Add(KeyCode.BackQuote);
+			Scene.Run(0.1f);
+			Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath), f => System.IO.Path.GetFileName(f).StartsWith("screenshot_"));
+		} finally {
+			RollModel.isDevelopmentBuild = false;
+			Object.DestroyImmediate(Object.FindObjectOfType<DevScreenshot>());
+		}
 	}
 }

@@ -89,10 +89,7 @@ public class iTween : MonoBehaviour {
 			case "move":
 				from = isLocal ? t.localPosition : t.position;
 				if (method == "by") {
-					Vector3 amount = Given("amount", Vector3.zero), start = t.position, rot = t.eulerAngles;
-					to = amount;
-					from = Vector3.zero;
-					apply = v => t.position = start + Quaternion.Euler(rot) * v;
+					By(Given("amount", Vector3.zero), d => t.Translate(d, Space.Self));
 					return;
 				}
 				to = Given("position", from);
@@ -108,12 +105,13 @@ public class iTween : MonoBehaviour {
 				apply = v => t.localScale = v;
 				break;
 			case "rotate":
-				from = isLocal ? t.localEulerAngles : t.eulerAngles;
-				if (method == "by") to = from + Given("amount", Vector3.zero) * 360;
-				else {
-					to = Given("rotation", from);
-					for (int i = 0; i < 3; i++) to[i] = from[i] + Mathf.DeltaAngle(from[i], to[i]);
+				if (method == "by") {
+					By(Given("amount", Vector3.zero) * 360, d => t.Rotate(d, Space.Self));
+					return;
 				}
+				from = isLocal ? t.localEulerAngles : t.eulerAngles;
+				to = Given("rotation", from);
+				for (int i = 0; i < 3; i++) to[i] = from[i] + Mathf.DeltaAngle(from[i], to[i]);
 				if (isLocal) apply = v => t.localEulerAngles = v; else apply = v => t.eulerAngles = v;
 				break;
 			case "punchscale":
@@ -140,6 +138,14 @@ public class iTween : MonoBehaviour {
 			from = to;
 			to = s;
 		}
+	}
+
+	// "By" tweens move or turn by the change since the last frame, so that they add to whatever else moves the object.
+	void By(Vector3 amount, Action<Vector3> step) {
+		Vector3 done = Vector3.zero;
+		from = Vector3.zero;
+		to = amount;
+		apply = v => { step(v - done); done = v; };
 	}
 
 	void Update() {
