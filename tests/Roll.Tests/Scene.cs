@@ -18,6 +18,7 @@ static class Scene {
 			Application.LoadLevel("Start");
 		} else {
 			if (ModalWindow.isOpen) ModalWindow.instance.Dismiss();
+			ControlPointManager.Enable();
 			RollStore.Close();
 			Time.timeScale = 1;
 			Run(1);
