@@ -35,4 +35,19 @@ public class StoryTests {
 		Assert.Equal(scores.finalScore, RollData.GetPlayerHighScore(0, 0));
 		Assert.Equal(2, RollData.GetPlayerStars(0, 0));
 	}
+
+	[Fact]
+	public void TheWrongWayArrowShowsOnlyWhenTheBallHeadsAwayFromItsZonesTarget() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Scene.Tap("LevelSelectBtn", 4);
+		Scene.Tap("HitArea", 3);
+		Scene.Tap("CloseButton", 6);
+		WrongWayArrow arrow = LevelManager.levelController.wrongWayArrow;
+		Assert.Equal(GameObject.Find("LevelDirection").transform.Find("Target"), arrow.target);
+		Assert.False(arrow.isActive);
+		GameObject.Find("our-hero").rigidbody.velocity = new Vector3(0, 0, -10);
+		Scene.Run(6);
+		Assert.True(arrow.isActive);
+	}
 }

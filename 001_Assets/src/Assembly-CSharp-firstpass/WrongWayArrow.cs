@@ -93,7 +93,7 @@ public class WrongWayArrow : MonoBehaviour
 	{
 		direction = toT.position - fromT.position;
 		targetRot = Quaternion.LookRotation(direction.normalized);
-		yAngle = targetRot.eulerAngles.y - fromT.eulerAngles.y;
+		yAngle = Mathf.DeltaAngle(fromT.eulerAngles.y, targetRot.eulerAngles.y);
 		arrow.localEulerAngles = new Vector3(270,0,yAngle-180);
 		
 		if(Mathf.Abs(yAngle)>angleThreshold)
