@@ -20,21 +20,29 @@ public static class Program {
 			string[] word = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (word.Length == 0 || word[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
-			switch (word[0]) {
-				case "quit": return 0;
-				case "wait": Run(float.Parse(word[1], en)); break;
-				case "show": Show(); break;
-				case "tap": Tap(word[1], word.Length > 2 ? int.Parse(word[2]) : 1); break;
-				case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), word[1], true)); Loop.Frame(); break;
-				case "press": Input.buttonsDown.Add(word[1]); Loop.Frame(); break;
-				case "stick": Input.axes["LX"] = float.Parse(word[1], en); Input.axes["LY"] = float.Parse(word[2], en); Loop.Frame(); break;
-				case "tilt": Input.acceleration = new Vector3(float.Parse(word[1], en), float.Parse(word[2], en), -1); Loop.Frame(); break;
-				case "touch": TouchAt(new Vector2(float.Parse(word[1], en), float.Parse(word[2], en))); break;
-				case "release": Release(); break;
-				default: Console.WriteLine("Unknown command: " + word[0]); break;
+			if (word[0] == "quit") return 0;
+			try {
+				Command(word);
+			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+				Console.WriteLine("Can't do that: " + e.Message);
 			}
 		}
 		return 0;
+	}
+
+	static void Command(string[] word) {
+		switch (word[0]) {
+			case "wait": Run(float.Parse(word[1], en)); break;
+			case "show": Show(); break;
+			case "tap": Tap(word[1], word.Length > 2 ? int.Parse(word[2]) : 1); break;
+			case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), word[1], true)); Loop.Frame(); break;
+			case "press": Input.buttonsDown.Add(word[1]); Loop.Frame(); break;
+			case "stick": Input.axes["LX"] = float.Parse(word[1], en); Input.axes["LY"] = float.Parse(word[2], en); Loop.Frame(); break;
+			case "tilt": Input.acceleration = new Vector3(float.Parse(word[1], en), float.Parse(word[2], en), -1); Loop.Frame(); break;
+			case "touch": TouchAt(new Vector2(float.Parse(word[1], en), float.Parse(word[2], en))); break;
+			case "release": Release(); break;
+			default: Console.WriteLine("Unknown command: " + word[0]); break;
+		}
 	}
 
 	// Builds the root objects of a scene from its view: a level's scene from the view of its kind (Story, Challenge, Reward).
