@@ -102,14 +102,12 @@ public static class Program {
 		Input.touchList = new System.Collections.Generic.List<UnityEngine.Touch> { new UnityEngine.Touch { position = at, phase = down ? TouchPhase.Began : TouchPhase.Moved } };
 		Input.mousePosition = at;
 		Input.mouseDown[0] = down;
-		Input.mouseHeld[0] = true;
 		Loop.Frame();
 	}
 
 	public static void Release() {
 		Input.touchList = Input.touchList.Select(t => new UnityEngine.Touch { position = t.position, phase = TouchPhase.Ended }).ToList();
 		Input.mouseUp[0] = true;
-		Input.mouseHeld[0] = false;
 		Loop.Frame();
 	}
 

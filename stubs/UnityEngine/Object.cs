@@ -53,10 +53,8 @@ namespace UnityEngine {
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.CompareTag(t); }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
 		public Component GetComponent(string t) { return go.GetComponent(t); }
 		public T[] GetComponents<T>() where T : class { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string m) { go.SendMessage(m); }
@@ -91,7 +89,6 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public class WaitForEndOfFrame : YieldInstruction {}
-	public class WaitForFixedUpdate : YieldInstruction {}
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1; } }
@@ -180,7 +177,6 @@ namespace UnityEngine {
 		public void CancelInvoke() { Loop.invokes.RemoveAll(i => i.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Loop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
 		public bool IsInvoking(string methodName) { return Loop.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
-		public bool IsInvoking() { return Loop.invokes.Exists(i => i.owner == (object)this); }
 	}
 
 	// Finds message methods by name, private ones too, and calls them.

@@ -50,7 +50,7 @@ namespace UnityEngine {
 		public static List<Touch> touchList = new List<Touch>();
 		public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		public static HashSet<string> buttonsDown = new HashSet<string>();
-		public static bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
+		public static bool[] mouseDown = new bool[3], mouseUp = new bool[3];
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Touch[] touches { get { return touchList.ToArray(); } }
@@ -60,7 +60,6 @@ namespace UnityEngine {
 		public static bool GetKeyDown(string key) { return keysDown.Contains(key == "`" ? KeyCode.BackQuote : (KeyCode)Enum.Parse(typeof(KeyCode), key, true)); }
 		public static bool GetButtonDown(string button) { return buttonsDown.Contains(button); }
 		public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
-		public static bool GetMouseButton(int b) { return mouseHeld[b]; }
 		public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
 		public static float GetAxis(string axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0; }
 		public static float GetAxisRaw(string axis) { return GetAxis(axis); }

@@ -4,27 +4,16 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-	public class Texture : Object {}
-	public class Texture2D : Texture {}
-	public class Shader : Object {}
-	public class TextAsset : Object {
-		public string text = "";
-	}
 
 	public class Material : Object {
 		public Color color = Color.white;
 		public int renderQueue = 2000;
-		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material() {}
 		public Material(Material source) {
 			name = source.name;
 			color = source.color;
 			renderQueue = source.renderQueue;
-			mainTexture = source.mainTexture;
-			mainTextureOffset = source.mainTextureOffset;
-			mainTextureScale = source.mainTextureScale;
 			floats = new Dictionary<string, float>(source.floats);
 		}
 		public void SetFloat(string property, float value) { floats[property] = value; }
@@ -47,8 +36,6 @@ namespace UnityEngine {
 			}
 			set { sharedMaterial = value; }
 		}
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-		public bool isVisible { get { return visible; } }
 		// Every enabled renderer on an active object counts as seen by the camera.
 		internal static void Visibility() {
 			foreach (Renderer r in GameObject.all.SelectMany(g => g.components.OfType<Renderer>()).ToList()) {
@@ -105,7 +92,7 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Behaviour {
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5;
+		public float fieldOfView = 60, farClipPlane = 1000, orthographicSize = 5;
 		public bool orthographic;
 		public static Camera main {
 			get { GameObject g = GameObject.FindWithTag("MainCamera"); return g ? g.GetComponent<Camera>() : null; }

@@ -51,8 +51,7 @@ namespace UnityEngine {
 				case ".prefab": o = Prefabs.Read(file); break;
 				case ".mat": o = new Material(); break;
 				case ".wav": case ".mp3": case ".ogg": o = new AudioClip(); break;
-				case ".png": case ".jpg": case ".psd": o = new Texture2D(); break;
-				default: o = new TextAsset { text = File.ReadAllText(file) }; break;
+				default: o = new Object(); break;
 			}
 			o.name = Path.GetFileNameWithoutExtension(file);
 			return loaded[key] = o;
@@ -191,7 +190,6 @@ namespace UnityEngine {
 			if (t == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
 			if (t == typeof(Quaternion)) return Quaternion.Euler(n[0], n[1], n[2]);
 			if (t == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
-			if (t == typeof(Rect)) return new Rect(n[0], n[1], n[2], n[3]);
 			if (t == typeof(LayerMask)) return (LayerMask)(int)n[0];
 			throw new ArgumentException("Can't read a " + t.Name + " from '" + s + "'");
 		}
