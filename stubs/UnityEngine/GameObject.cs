@@ -14,7 +14,6 @@ namespace UnityEngine {
 
 		public GameObject() : this("New Game Object") {}
 		public GameObject(string name) : this(name, true) {}
-		public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 		internal GameObject(string name, bool inScene) {
 			this.name = name;
 			this.inScene = inScene;
@@ -76,10 +75,6 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Behaviours(false)) received |= b.Message(methodName, value == null ? new object[0] : new[] { value });
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null); }
-		public void BroadcastMessage(string methodName, object value) {
-			foreach (MonoBehaviour b in Behaviours(true)) if (b.go.activeInHierarchy) b.Message(methodName, value == null ? new object[0] : new[] { value });
-		}
 
 		public static GameObject Find(string name) {
 			if (name.Contains("/")) {
@@ -126,14 +121,6 @@ namespace UnityEngine {
 				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
 				if (go.inScene) Loop.Activation(go.Behaviours(true), before);
 			}
-		}
-		public void SetParent(Transform p) { parent = p; }
-		public void SetParent(Transform p, bool worldPositionStays) {
-			if (worldPositionStays) { parent = p; return; }
-			Vector3 lp = localPosition, ls = localScale;
-			Quaternion lr = localRotation;
-			parent = p;
-			localPosition = lp; localRotation = lr; localScale = ls;
 		}
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }

@@ -122,7 +122,6 @@ namespace UnityEngine {
 			invokes.RemoveAll(i => !i.owner);
 			Application.loadedLevelName = name;
 			if (Application.sceneBuilder != null) Application.sceneBuilder(name);
-			foreach (MonoBehaviour b in behaviours.ToArray()) if (Live(b)) b.Message("OnLevelWasLoaded", 0);
 		}
 	}
 }

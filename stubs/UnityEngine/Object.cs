@@ -60,7 +60,6 @@ namespace UnityEngine {
 		public void SendMessage(string m) { go.SendMessage(m); }
 		public void SendMessage(string m, object v) { go.SendMessage(m, v); }
 		public void SendMessage(string m, object v, SendMessageOptions o) { go.SendMessage(m, v, o); }
-		public void BroadcastMessage(string m) { go.BroadcastMessage(m); }
 		public AudioSource audio { get { return go.audio; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Renderer renderer { get { return go.renderer; } }

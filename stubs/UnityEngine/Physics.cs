@@ -8,8 +8,8 @@ namespace UnityEngine {
 
 	public class Rigidbody : Component {
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public float mass = 1, drag;
+		public bool useGravity = true, isKinematic;
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
@@ -28,7 +28,7 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider ? collider.transform : null; } }
@@ -77,26 +77,20 @@ namespace UnityEngine {
 				if (disc < 0) return false;
 				t = -b - Mathf.Sqrt(disc);
 				if (t < 0) t = -b + Mathf.Sqrt(disc);
-				hit.point = ray.GetPoint(t);
-				hit.normal = (hit.point - c).normalized;
 			} else {
 				float near = float.MinValue, far = float.MaxValue;
-				int axis = 0;
 				for (int i = 0; i < 3; i++) {
 					float o = ray.origin[i], d = ray.direction[i];
 					if (Mathf.Abs(d) < 1e-8f) { if (o < min[i] || o > max[i]) return false; continue; }
 					float t1 = (min[i] - o) / d, t2 = (max[i] - o) / d;
 					if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-					if (t1 > near) { near = t1; axis = i; }
+					near = Mathf.Max(near, t1);
 					far = Mathf.Min(far, t2);
 				}
 				if (near > far || far < 0) return false;
 				t = Mathf.Max(near, 0);
-				hit.point = ray.GetPoint(t);
-				Vector3 n = Vector3.zero;
-				n[axis] = -Mathf.Sign(ray.direction[axis]);
-				hit.normal = n;
 			}
+			hit.point = ray.GetPoint(t);
 			hit.distance = t;
 			return t >= 0 && t <= distance;
 		}
@@ -126,7 +120,6 @@ namespace UnityEngine {
 			r = 0;
 		}
 	}
-	public class MeshCollider : Collider {}
 
 	public static class Physics {
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
@@ -216,7 +209,7 @@ namespace UnityEngine {
 					if (body.useGravity) body.velocity += gravity * dt;
 					body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
 					body.transform.position += body.velocity * dt;
-					if (!body.freezeRotation && body.angularVelocity.sqrMagnitude > 0)
+					if (body.angularVelocity.sqrMagnitude > 0)
 						body.transform.rotation = Quaternion.AngleAxis(body.angularVelocity.magnitude * dt * Mathf.Rad2Deg, body.angularVelocity) * body.transform.rotation;
 				}
 				foreach (Collider mine in colliders.Where(c => c.attachedRigidbody == body))
