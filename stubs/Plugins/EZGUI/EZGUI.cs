@@ -10,13 +10,9 @@ public struct POINTER_INFO {
 	public Vector3 origPos, devicePos;
 }
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
-public delegate void EZValueChangedDelegate(IUIObject obj);
 
 public interface IUIObject {
 	object Data { get; set; }
-	GameObject gameObject { get; }
-	bool controlIsEnabled { get; set; }
-	void OnInput(ref POINTER_INFO ptr);
 }
 
 public class UIManager : MonoBehaviour {
@@ -63,12 +59,10 @@ public class UIButton : SpriteBase, IUIObject {
 	public CONTROL_STATE controlState;
 	protected bool deleted, m_controlIsEnabled = true;
 	EZInputDelegate inputDelegate;
-	EZValueChangedDelegate changeDelegate;
 	public object Data { get; set; }
 	public bool controlIsEnabled { get { return m_controlIsEnabled; } set { m_controlIsEnabled = value; } }
 	public void SetInputDelegate(EZInputDelegate del) { inputDelegate = del; }
 	public void AddInputDelegate(EZInputDelegate del) { inputDelegate += del; }
-	public void AddValueChangedDelegate(EZValueChangedDelegate del) { changeDelegate += del; }
 
 	// A disabled or hidden control ignores input; otherwise the delegates hear it, and the chosen event invokes the method.
 	public virtual void OnInput(ref POINTER_INFO ptr) {
@@ -76,7 +70,6 @@ public class UIButton : SpriteBase, IUIObject {
 		if (ptr.targetObj == null) ptr.targetObj = this;
 		if (inputDelegate != null) inputDelegate(ref ptr);
 		if (ptr.evt != whenToInvoke) return;
-		if (changeDelegate != null) changeDelegate(this);
 		if (scriptWithMethodToInvoke && methodToInvoke.Length > 0) scriptWithMethodToInvoke.SendMessage(methodToInvoke, this, SendMessageOptions.DontRequireReceiver);
 	}
 	protected virtual void OnDestroy() { deleted = true; }
@@ -97,7 +90,6 @@ public class SpriteText : MonoBehaviour {
 	bool hidden;
 	public string Text { get { return text; } set { text = value; } }
 	public Color Color { get { return color; } set { color = value; } }
-	public void SetColor(Color c) { color = c; }
 	public void SetCharacterSize(float size) { characterSize = size; }
 	public int GetDisplayLineCount() { return text.Split('\n').Length; }
 	public void Hide(bool tf) {

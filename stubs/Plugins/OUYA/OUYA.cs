@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class OuyaSDK {
-	public enum OuyaPlayer { none, player1, player2, player3, player4 }
+	public enum OuyaPlayer { player1 }
 
 	public class Purchasable {
 		public string productId;

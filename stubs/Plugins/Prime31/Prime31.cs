@@ -8,7 +8,7 @@ using System.Linq;
 using UnityEngine;
 
 public class GooglePurchase {
-	public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+	public enum GooglePurchaseState { Purchased }
 	public string productId;
 	public GooglePurchaseState purchaseState;
 }

@@ -216,8 +216,6 @@ public class iTween : MonoBehaviour {
 }
 
 public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInQuint, easeOutQuint, easeInSine, easeOutSine, easeInOutSine, easeOutCirc, easeOutBack, easeOutElastic }
-public enum LoopType { none, loop, pingPong }
-
 public static class iTweenExtensions {
 	public static void MoveTo(this GameObject go, Vector3 position, float time, float delay, EaseType easeType) {
 		iTween.MoveTo(go, iTween.Hash("position", position, "time", time, "delay", delay, "easetype", easeType.ToString()));
