@@ -131,8 +131,6 @@ namespace UnityEngine {
 			if (wait is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame || Time.frameCount == frame) return false;
 			if (wait is WaitForSeconds) return Time.time >= until;
-			if (wait is Coroutine) return ((Coroutine)wait).done;
-			if (wait is WWW) return ((WWW)wait).isDone;
 			return true;
 		}
 	}
