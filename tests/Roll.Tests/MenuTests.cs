@@ -2,7 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class MenuTests {
-	static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
 
 	[Fact]
 	public void StoryWorldsOpenFromTheTitleAndBackReturns() {
@@ -25,7 +24,7 @@ public class MenuTests {
 		Scene.Tap("StoryButton");
 		Scene.Tap("LevelSelectBtn", 1, 3);
 		Assert.True(ModalWindow.isOpen);
-		Assert.StartsWith("Get two stars or more on Jungle Level 2 to unlock Jungle Level 3!", Message());
+		Assert.StartsWith("Get two stars or more on Jungle Level 2 to unlock Jungle Level 3!", Scene.Message());
 		Scene.Key(KeyCode.Escape);
 		Assert.False(ModalWindow.isOpen);
 	}

@@ -3,13 +3,9 @@ using Xunit;
 
 public class PauseTests {
 	static GameTimer Timer() { return LevelManager.levelController.GetComponent<GameTimer>(); }
-	static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
 
 	static void StartJungle1() {
-		Scene.Boot();
-		Scene.Tap("StoryButton");
-		Scene.Tap("LevelSelectBtn", 4);
-		Scene.Tap("HitArea", 3);
+		Scene.RollJungle1();
 		Scene.Tap("CloseButton", 2);
 	}
 
@@ -45,7 +41,7 @@ public class PauseTests {
 		Input.acceleration = Vector3.zero;
 		Scene.Run(35);
 		Scene.Tap("NextLevelButton");
-		Assert.StartsWith("You must get two stars or more on this level", Message());
+		Assert.StartsWith("You must get two stars or more on this level", Scene.Message());
 		Scene.Key(KeyCode.Escape);
 
 		Scene.Tap("ReplayButton", 4);

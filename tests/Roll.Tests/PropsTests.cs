@@ -130,17 +130,9 @@ public class PropsTests {
 		return g;
 	}
 
-	// Jungle level 1 with the ball rolling from its start line.
-	static void RollingJungle1() {
-		Scene.Boot();
-		Scene.Tap("StoryButton");
-		Scene.Tap("LevelSelectBtn", 4);
-		Scene.Tap("HitArea", 3);
-	}
-
 	[Fact]
 	public void ZonesTheBallRollsThroughDimItCountAnAchievementChangeTheSkyAndSmashAHouseByItsDoor() {
-		RollingJungle1();
+		Scene.RollJungle1();
 		Zone("Dim", 35, 12).AddComponent<LightChange>();
 		Zone("Stuntman", 30, 2).AddComponent<AchievementCollider>().levelAchievementIDs = new[] { 24 };
 		GameObject shed = new GameObject("Shed");
@@ -171,7 +163,7 @@ public class PropsTests {
 
 	[Fact]
 	public void TheMothershipEndingHidesTheLevelAndCrashesTheShip() {
-		RollingJungle1();
+		Scene.RollJungle1();
 		GameObject ending = Zone("MothershipEnding", 30, 2);
 		MothershipDestruct destruct = ending.AddComponent<MothershipDestruct>();
 		new GameObject("ExplosionSource").transform.parent = ending.transform;

@@ -3,14 +3,13 @@ using UnityEngine;
 using Xunit;
 
 public class RewardTests {
-	static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
 
 	[Fact]
 	public void ChestKeepsItsRequirementUntilTheWorldIsWonThenOpensTheReward() {
 		Scene.Boot();
 		Scene.Tap("StoryButton");
 		Scene.Tap("RewardButton");
-		Assert.Equal(Localization.GetText("storyWorldRewardRequirement", "Jungle"), Message());
+		Assert.Equal(Localization.GetText("storyWorldRewardRequirement", "Jungle"), Scene.Message());
 		Scene.Key(KeyCode.Escape);
 
 		for (int level = 0; level < 3; level++) RollData.WinStory(0, level);
@@ -19,7 +18,7 @@ public class RewardTests {
 		Assert.Equal("Story_00_Reward", Application.loadedLevelName);
 		Assert.True(LevelManager.levelController.rewardLevel);
 		Scene.Tap("PictureButton", 5);
-		Assert.Equal("A screenshot was saved to your photo album!", Message());
+		Assert.Equal("A screenshot was saved to your photo album!", Scene.Message());
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Gallery", "Victory Screenshot.png")));
 	}
 }

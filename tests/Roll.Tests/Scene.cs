@@ -30,6 +30,14 @@ static class Scene {
 		}
 		Run(5);
 	}
+	// Jungle level 1 from the title screen, tapped to play: the ball rolls to its start line.
+	public static void RollJungle1() {
+		Boot();
+		Tap("StoryButton");
+		Tap("LevelSelectBtn", 4);
+		Tap("HitArea", 3);
+	}
+	public static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
 	public static void Tap(string button, float seconds = 1, int n = 1) {
 		Program.Tap(button, n);
 		Run(seconds);

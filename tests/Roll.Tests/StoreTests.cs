@@ -2,7 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class StoreTests {
-	static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
 
 	// The title screen's store, the five golden keys' page, buy.
 	static void BuyFiveKeys() {
@@ -17,7 +16,7 @@ public class StoreTests {
 	[Fact]
 	public void UnpaidPurchaseGrantsNothingAndSaysSo() {
 		BuyFiveKeys();
-		Assert.Equal(Localization.GetText("purchaseError"), Message());
+		Assert.Equal(Localization.GetText("purchaseError"), Scene.Message());
 		Assert.Equal(0, RollData.AvailableUnlocks());
 		Assert.Equal(RollEnums.PurchaseStatus.Ready, NativeBridge.purchaseStatus);
 	}
@@ -30,13 +29,13 @@ public class StoreTests {
 		} finally {
 			GoogleIAB.pays = false;
 		}
-		Assert.Equal(Localization.GetText("purchaseThanks"), Message());
+		Assert.Equal(Localization.GetText("purchaseThanks"), Scene.Message());
 		Assert.Equal(5, RollData.AvailableUnlocks());
 		Scene.Key(KeyCode.Escape);
 		Scene.Tap("DetailCloseButton");
 		Scene.Tap("StoryButton");
 		Scene.Tap("LevelSelectBtn", 1, 2);
-		Assert.StartsWith(LevelManager.GetStoryLockedMessage(0, 1), Message());
+		Assert.StartsWith(LevelManager.GetStoryLockedMessage(0, 1), Scene.Message());
 		Scene.Tap("UnlockButton", 3);
 		Assert.True(RollData.CheckIfStoryUnlocked(0, 1));
 		Assert.Equal(4, RollData.AvailableUnlocks());

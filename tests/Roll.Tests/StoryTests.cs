@@ -38,10 +38,7 @@ public class StoryTests {
 
 	[Fact]
 	public void TheWrongWayArrowShowsOnlyWhenTheBallHeadsAwayFromItsZonesTarget() {
-		Scene.Boot();
-		Scene.Tap("StoryButton");
-		Scene.Tap("LevelSelectBtn", 4);
-		Scene.Tap("HitArea", 3);
+		Scene.RollJungle1();
 		Scene.Tap("CloseButton", 6);
 		WrongWayArrow arrow = LevelManager.levelController.wrongWayArrow;
 		Assert.Equal(GameObject.Find("LevelDirection").transform.Find("Target"), arrow.target);
