@@ -8,6 +8,11 @@ using UnityEngine;
 public static class Program {
 	static readonly CultureInfo en = CultureInfo.InvariantCulture;
 
+	// The project's physics settings: the GUI layer (20) takes rays only.
+	static Program() {
+		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(20, layer);
+	}
+
 	public static int Main(string[] args) {
 		string release = args.Length > 0 ? args[0] : "Droid_GooglePlay";
 		GameObject settings = (GameObject)Resources.Load("Scenes/Start");
@@ -86,8 +91,9 @@ public static class Program {
 			Console.WriteLine("No button " + name);
 			return;
 		}
-		// The purchase cover takes every touch; a dialog's or the store's dim takes those behind it.
-		if (GameObject.Find("BlockAll") || Active<PackedSprite>().Any(f => Name(f) == "ModalFade" && f.transform.position.z < button.transform.position.z)) {
+		// The purchase cover takes every touch; an open dialog takes all but its own, and the store's dim those behind it.
+		if (GameObject.Find("BlockAll") || (ModalWindow.isOpen && button.transform.root != ModalWindow.instance.transform)
+			|| Active<PackedSprite>().Any(f => Name(f) == "ModalFade" && f.transform.position.z < button.transform.position.z)) {
 			Console.WriteLine("Blocked");
 			return;
 		}
@@ -96,12 +102,19 @@ public static class Program {
 		Loop.Frame();
 	}
 
-	// One finger, and the mouse with it.
+	// One finger, and the mouse with it. As EZ GUI does, the finger's first touch presses the GUI control under it:
+	// the first on the GUI layer (20) that a ray meets from the finger's spot on the GUI, 200 units high around the origin.
 	public static void TouchAt(Vector2 at) {
 		bool down = Input.touchList.Count == 0;
 		Input.touchList = new System.Collections.Generic.List<UnityEngine.Touch> { new UnityEngine.Touch { position = at, phase = down ? TouchPhase.Began : TouchPhase.Moved } };
 		Input.mousePosition = at;
 		Input.mouseDown[0] = down;
+		RaycastHit hit;
+		Vector3 spot = new Vector3(at.x - Screen.width / 2f, at.y - Screen.height / 2f, 0) * 200 / Screen.height;
+		if (down && Physics.Raycast(spot, Vector3.forward, out hit, 200, 1 << 20) && hit.collider.GetComponent<UIButton>()) {
+			POINTER_INFO p = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS, origPos = at, devicePos = at };
+			hit.collider.GetComponent<UIButton>().OnInput(ref p);
+		}
 		Loop.Frame();
 	}
 

@@ -124,6 +124,13 @@ namespace UnityEngine {
 	public static class Physics {
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<Tuple<Collider, Collider, bool>> contacts = new HashSet<Tuple<Collider, Collider, bool>>();
+		static HashSet<int> ignoredLayers = new HashSet<int>();
+
+		// The layer collision matrix of the project's physics settings: colliders on these two layers pass through each other.
+		public static void IgnoreLayerCollision(int layer1, int layer2) {
+			ignoredLayers.Add(layer1 * 32 + layer2);
+			ignoredLayers.Add(layer2 * 32 + layer1);
+		}
 
 		static IEnumerable<Collider> Colliders() {
 			return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c).ToList();
@@ -217,7 +224,7 @@ namespace UnityEngine {
 						Rigidbody otherBody = other.attachedRigidbody;
 						Vector3 n;
 						float depth;
-						if (otherBody == body || !Overlap(mine, other, out n, out depth)) continue;
+						if (otherBody == body || ignoredLayers.Contains(mine.gameObject.layer * 32 + other.gameObject.layer) || !Overlap(mine, other, out n, out depth)) continue;
 						bool trigger = mine.isTrigger || other.isTrigger;
 						if (!trigger && body.isKinematic) continue;
 						Vector3 relative = body.velocity - (otherBody ? otherBody.velocity : Vector3.zero);

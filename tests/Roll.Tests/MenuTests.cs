@@ -18,6 +18,25 @@ public class MenuTests {
 		Assert.Null(GameObject.Find("Story_0"));
 	}
 
+	static void Swipe(float from, float to) {
+		Program.TouchAt(new Vector2(from, 360));
+		Program.TouchAt(new Vector2(to, 360));
+		Program.Release();
+		Scene.Run(2);
+	}
+
+	[Fact]
+	public void SwipingLeftOpensTheNextWorldRightThePreviousAndAShortSwipeNeither() {
+		Scene.Boot();
+		Scene.Tap("StoryButton");
+		Swipe(900, 600);
+		Assert.True(GameObject.Find("Story_1").activeInHierarchy);
+		Swipe(600, 660);
+		Assert.True(GameObject.Find("Story_1").activeInHierarchy);
+		Swipe(600, 900);
+		Assert.True(GameObject.Find("Story_0").activeInHierarchy);
+	}
+
 	[Fact]
 	public void LockedLevelTellsItsRequirement() {
 		Scene.Boot();

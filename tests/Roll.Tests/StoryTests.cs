@@ -37,6 +37,23 @@ public class StoryTests {
 	}
 
 	[Fact]
+	public void WithTouchSteeringChosenAFingerHeldRightOfWhereItWentDownSteersTheBallRight() {
+		Scene.Boot();
+		Scene.Tap("MenuButton");
+		Scene.Tap("SettingsButton", 2);
+		Scene.Tap("SteeringButton");
+		Scene.Tap("StoryButton");
+		Scene.Tap("LevelSelectBtn", 4);
+		Scene.Tap("HitArea", 3);
+		Scene.Tap("CloseButton", 0.1f);
+		Program.TouchAt(new Vector2(640, 300));
+		Program.TouchAt(new Vector2(645, 300));
+		Scene.Run(1.9f);
+		Program.Release();
+		Assert.True(GameObject.Find("our-hero").transform.position.x > 1); // a run without touching stays on x 0
+	}
+
+	[Fact]
 	public void TheWrongWayArrowShowsOnlyWhenTheBallHeadsAwayFromItsZonesTarget() {
 		Scene.RollJungle1();
 		Scene.Tap("CloseButton", 6);

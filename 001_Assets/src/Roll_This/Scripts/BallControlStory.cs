@@ -8,7 +8,8 @@ public class BallControlStory : MonoBehaviour {
 		if (LevelManager.currentMode != RollEnums.GameMode.Story || !RollModel.gameInPlay || RollModel.gameIsPaused) {
 			return;
 		}
-		float x = JoystickControl.xVal;
+		//the level GUI is mirrored: the stick's x grows as the finger moves left
+		float x = -JoystickControl.xVal;
 		float y = JoystickControl.yVal;
 		if (RollData.CurrentPlayer().tiltToSteer) {
 			x = Input.acceleration.x;
