@@ -15,7 +15,7 @@ public class StoryTests {
 	}
 
 	[Fact]
-	public void SmashingToTheFinishSavesScoreStarsAndUnlockAndALowerScoreKeepsThem() {
+	public void SmashingToTheFinishSavesScoreStarsUnlockAndBestComboAndALowerScoreKeepsThem() {
 		Scene.Boot();
 		Scene.Tap("StoryButton");
 		Play(false);
@@ -23,17 +23,21 @@ public class StoryTests {
 		Assert.False(GameObject.Find("Hut1"));
 		PostgamePanel results = Object.FindObjectOfType<PostgamePanel>();
 		LevelScores scores = results.levelScores;
-		Assert.InRange(scores.destructionScore + scores.comboScore, 7000, 7006); // a villager may poot for a point
+		Assert.InRange(scores.destructionScore, 7000, 7006); // a villager may poot for a point
+		Assert.True(scores.comboScore > 0); // a thrown villager smashes the next one or a hut
 		Assert.True(scores.timeBonus > 0);
+		Assert.Equal(scores.timeBonus + scores.destructionScore + scores.comboScore, scores.finalScore);
 		Assert.Equal(scores.finalScore, RollData.GetPlayerHighScore(0, 0));
-		Assert.Equal(2, RollData.GetPlayerStars(0, 0));
+		Assert.Equal(3, RollData.GetPlayerStars(0, 0));
 		Assert.True(RollData.CheckIfStoryUnlocked(0, 1));
 
 		Scene.Tap("ReplayButton", 1);
 		Play(true);
 		Assert.True(Object.FindObjectOfType<PostgamePanel>().levelScores.finalScore < scores.finalScore);
 		Assert.Equal(scores.finalScore, RollData.GetPlayerHighScore(0, 0));
-		Assert.Equal(2, RollData.GetPlayerStars(0, 0));
+		Assert.Equal(3, RollData.GetPlayerStars(0, 0));
+		RollData.Load();
+		Assert.NotEmpty(RollData.CurrentPlayer().bestCombo);
 	}
 
 	[Fact]
