@@ -21,4 +21,36 @@ public class OuyaTests {
 			Object.DestroyImmediate(GameObject.Find("OuyaControls"));
 		}
 	}
+
+	[Fact]
+	public void TheStickSteersTheStoryBallAndThePointerPressesTheResultsSelectLevel() {
+		Scene.Boot();
+		RollModel.releaseVersion = RollEnums.RollRelease.Droid_OUYA;
+		bool bigUI = RollDisplay.useBigUI;
+		RollDisplay.useBigUI = false; // as NativeBridge.Init sets it on the OUYA
+		try {
+			ControlPointManager.Init();
+			Scene.Boot();
+			Scene.Tap("StoryButton");
+			Scene.Tap("LevelSelectBtn", 4);
+			Scene.Tap("HitArea", 3);
+			Scene.Tap("CloseButton", 0.1f);
+			Input.axes["LX"] = 0.05f;
+			Scene.Run(1);
+			Input.axes["LX"] = 0;
+			Assert.True(GameObject.Find("our-hero").transform.position.x > 0.1f); // a run without the stick stays on x 0
+			Scene.Run(35);
+			Input.axes["LX"] = -0.2f;
+			Input.axes["LY"] = -0.35f;
+			Scene.Run(1);
+			Input.axes["LX"] = Input.axes["LY"] = 0;
+			Input.buttonsDown.Add("O");
+			Scene.Run(5);
+			Assert.True(GameObject.Find("Story_0").activeInHierarchy);
+		} finally {
+			RollModel.releaseVersion = RollEnums.RollRelease.Droid_GooglePlay;
+			RollDisplay.useBigUI = bigUI;
+			Object.DestroyImmediate(GameObject.Find("OuyaControls"));
+		}
+	}
 }

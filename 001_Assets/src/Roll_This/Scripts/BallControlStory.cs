@@ -1,6 +1,7 @@
 using UnityEngine;
 
-//steers the story ball while the game is in play: by tilting the device, or with the on-screen joystick when the player chose touch
+//steers the story ball while the game is in play: by tilting the device, or with the on-screen joystick when the player chose touch;
+//on the OUYA with the controller's left stick
 public class BallControlStory : MonoBehaviour {
 	public float steerForce = 30f;
 
@@ -11,7 +12,10 @@ public class BallControlStory : MonoBehaviour {
 		//the level GUI is mirrored: the stick's x grows as the finger moves left
 		float x = -JoystickControl.xVal;
 		float y = JoystickControl.yVal;
-		if (RollData.CurrentPlayer().tiltToSteer) {
+		if (RollModel.releaseVersion == RollEnums.RollRelease.Droid_OUYA) {
+			x = OuyaInputManager.GetAxis("LX", OuyaSDK.OuyaPlayer.player1);
+			y = OuyaInputManager.GetAxis("LY", OuyaSDK.OuyaPlayer.player1);
+		} else if (RollData.CurrentPlayer().tiltToSteer) {
 			x = Input.acceleration.x;
 			y = Input.acceleration.y;
 		}
