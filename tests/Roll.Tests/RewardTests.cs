@@ -21,4 +21,20 @@ public class RewardTests {
 		Assert.Equal("A screenshot was saved to your photo album!", Scene.Message());
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Gallery", "Victory Screenshot.png")));
 	}
+
+	[Fact]
+	public void GoingToRateWhenAskedOnceAWorldIsWonSavesTheWallpaperToTheGallery() {
+		Scene.Boot();
+		for (int level = 0; level < 3; level++) RollData.WinStory(0, level);
+		EtceteraAndroid.rates = true;
+		try {
+			LevelManager.loadLevelDirect("RollMenu");
+			Scene.Run(2);
+		} finally {
+			EtceteraAndroid.rates = false;
+		}
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Gallery", "Roll Wallpaper.png")));
+		RollData.Load();
+		Assert.False(RollData.data.needToGiveRatingReward);
+	}
 }

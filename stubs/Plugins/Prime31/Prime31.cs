@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Android plug-ins (Google IAB, Amazon IAP, Etcetera): not rebuilt. Billing starts, a product query
-// answers with the SKUs asked for, and every purchase fails unpaid unless a test's own call sets `pays`. No review prompt
-// is ever answered; an image saved to the gallery is copied into the Gallery folder under Application.persistentDataPath.
+// answers with the SKUs asked for, and every purchase fails unpaid unless a test's own call sets `pays`. The review prompt
+// is answered (the player goes to rate) only when a test's own call sets `rates`; an image saved to the gallery is copied
+// into the Gallery folder under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,10 +86,13 @@ public static class AmazonIAP {
 
 public static class EtceteraAndroidManager {
 	public static event Action askForReviewWillOpenMarketEvent;
+	internal static void WillOpenMarket() { if (askForReviewWillOpenMarketEvent != null) askForReviewWillOpenMarketEvent(); }
 }
 public static class EtceteraAndroid {
+	public static bool rates;
 	public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore) {
 		Debug.Log("askForReview: " + title);
+		if (rates) EtceteraAndroidManager.WillOpenMarket();
 	}
 	public static bool saveImageToGallery(string pathToPhoto, string title) {
 		string gallery = Path.Combine(Application.persistentDataPath, "Gallery");
