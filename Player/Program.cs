@@ -111,9 +111,10 @@ public static class Program {
 		Input.mouseDown[0] = down;
 		RaycastHit hit;
 		Vector3 spot = new Vector3(at.x - Screen.width / 2f, at.y - Screen.height / 2f, 0) * 200 / Screen.height;
-		if (down && Physics.Raycast(spot, Vector3.forward, out hit, 200, 1 << 20) && hit.collider.GetComponent<UIButton>()) {
+		UIButton control = down && Physics.Raycast(spot, Vector3.forward, out hit, 200, 1 << 20) ? hit.collider.GetComponent<UIButton>() : null;
+		if (control) {
 			POINTER_INFO p = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS, origPos = at, devicePos = at };
-			hit.collider.GetComponent<UIButton>().OnInput(ref p);
+			control.OnInput(ref p);
 		}
 		Loop.Frame();
 	}

@@ -30,10 +30,7 @@ public class OuyaTests {
 		RollDisplay.useBigUI = false; // as NativeBridge.Init sets it on the OUYA
 		try {
 			ControlPointManager.Init();
-			Scene.Boot();
-			Scene.Tap("StoryButton");
-			Scene.Tap("LevelSelectBtn", 4);
-			Scene.Tap("HitArea", 3);
+			Scene.RollJungle1();
 			Scene.Tap("CloseButton", 0.1f);
 			Input.axes["LX"] = 0.05f;
 			Scene.Run(1);
