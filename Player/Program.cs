@@ -132,6 +132,12 @@ public static class Program {
 			Console.WriteLine("Text " + Name(t) + ": " + t.Text.Replace("\n", " / "));
 		Console.WriteLine("Screens: " + string.Join(", ", Active<MenuScreen>().Select(Name)));
 		if (ControlPointManager.focusGroup != null && ControlPointManager.focusGroup.Current()) Console.WriteLine("Focus: " + Name(ControlPointManager.focusGroup.Current()));
+		// On the OUYA: the pointer's spot on the GUI and the first thing on the GUI layer that its press would meet.
+		RaycastHit hit;
+		if (VirtualPointer.pointerEnabled && VirtualPointer.virtualPointer) {
+			Vector3 at = VirtualPointer.virtualPointer.position;
+			Console.WriteLine("Pointer: " + Mathf.Round(at.x) + " " + Mathf.Round(at.y) + (Physics.Raycast(at, Vector3.forward, out hit, 200, 1 << 20) ? " on " + Name(hit.collider) : ""));
+		}
 		// A button whose own picture is switched off (a toggle's "off" overlay, say) is marked undrawn.
 		Console.WriteLine("Buttons: " + string.Join(", ", Buttons()
 			.Select(b => Name(b) + (b.renderer && !b.renderer.enabled ? " (undrawn)" : "")).GroupBy(n => n).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));

@@ -2,13 +2,26 @@ using UnityEngine;
 using Xunit;
 
 public class OuyaTests {
-	[Fact]
-	public void ArrowKeysMoveTheFocusAndReturnTapsIt() {
+	// The game on the OUYA release: its menu scene holds the pointer and the cursor keys, and the UI is not enlarged.
+	static void OnTheOuya(System.Action play) {
 		Scene.Boot();
 		RollModel.releaseVersion = RollEnums.RollRelease.Droid_OUYA;
+		bool bigUI = RollDisplay.useBigUI;
+		RollDisplay.useBigUI = false; // as NativeBridge.Init sets it on the OUYA
 		try {
 			ControlPointManager.Init();
 			Scene.Boot();
+			play();
+		} finally {
+			RollModel.releaseVersion = RollEnums.RollRelease.Droid_GooglePlay;
+			RollDisplay.useBigUI = bigUI;
+			Object.DestroyImmediate(GameObject.Find("OuyaControls"));
+		}
+	}
+
+	[Fact]
+	public void ArrowKeysMoveTheFocusAndReturnTapsIt() {
+		OnTheOuya(() => {
 			Assert.Equal("StoryButton", ControlPointManager.focusGroup.Current().name);
 			Scene.Key(KeyCode.RightArrow);
 			Assert.Equal("ChallengeButton", ControlPointManager.focusGroup.Current().name);
@@ -16,20 +29,12 @@ public class OuyaTests {
 			Scene.Key(KeyCode.Return);
 			Assert.True(GameObject.Find("Story_0").activeInHierarchy);
 			Assert.Equal("LevelSelectBtn(Clone)", ControlPointManager.focusGroup.Current().name);
-		} finally {
-			RollModel.releaseVersion = RollEnums.RollRelease.Droid_GooglePlay;
-			Object.DestroyImmediate(GameObject.Find("OuyaControls"));
-		}
+		});
 	}
 
 	[Fact]
 	public void TheStickSteersTheStoryBallAndThePointerPressesTheResultsSelectLevel() {
-		Scene.Boot();
-		RollModel.releaseVersion = RollEnums.RollRelease.Droid_OUYA;
-		bool bigUI = RollDisplay.useBigUI;
-		RollDisplay.useBigUI = false; // as NativeBridge.Init sets it on the OUYA
-		try {
-			ControlPointManager.Init();
+		OnTheOuya(() => {
 			Scene.RollJungle1();
 			Scene.Tap("CloseButton", 0.1f);
 			Input.axes["LX"] = 0.05f;
@@ -44,10 +49,20 @@ public class OuyaTests {
 			Input.buttonsDown.Add("O");
 			Scene.Run(5);
 			Assert.True(GameObject.Find("Story_0").activeInHierarchy);
-		} finally {
-			RollModel.releaseVersion = RollEnums.RollRelease.Droid_GooglePlay;
-			RollDisplay.useBigUI = bigUI;
-			Object.DestroyImmediate(GameObject.Find("OuyaControls"));
-		}
+		});
+	}
+
+	[Fact]
+	public void ThePointerOnTheWorldSelectsRightArrowOpensTheNextWorld() {
+		OnTheOuya(() => {
+			Scene.Tap("StoryButton");
+			Input.axes["LX"] = 8; // one frame takes the pointer from the centre to the right arrow at (32, 70)
+			Input.axes["LY"] = 17.5f;
+			Loop.Frame();
+			Input.axes["LX"] = Input.axes["LY"] = 0;
+			Input.buttonsDown.Add("O");
+			Scene.Run(1);
+			Assert.True(GameObject.Find("Story_1").activeInHierarchy);
+		});
 	}
 }
