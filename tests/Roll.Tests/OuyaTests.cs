@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 public class OuyaTests {
-	// The game on the OUYA release: its menu scene holds the pointer and the cursor keys, and the UI is not enlarged.
+	// The game on the OUYA release, where the menu scene holds the pointer and the cursor keys and the UI is not
+	// enlarged; play starts its own scene.
 	static void OnTheOuya(System.Action play) {
 		Scene.Boot();
 		RollModel.releaseVersion = RollEnums.RollRelease.Droid_OUYA;
@@ -10,7 +11,6 @@ public class OuyaTests {
 		RollDisplay.useBigUI = false; // as NativeBridge.Init sets it on the OUYA
 		try {
 			ControlPointManager.Init();
-			Scene.Boot();
 			play();
 		} finally {
 			RollModel.releaseVersion = RollEnums.RollRelease.Droid_GooglePlay;
@@ -22,6 +22,7 @@ public class OuyaTests {
 	[Fact]
 	public void ArrowKeysMoveTheFocusAndReturnTapsIt() {
 		OnTheOuya(() => {
+			Scene.Boot();
 			Assert.Equal("StoryButton", ControlPointManager.focusGroup.Current().name);
 			Scene.Key(KeyCode.RightArrow);
 			Assert.Equal("ChallengeButton", ControlPointManager.focusGroup.Current().name);
@@ -55,6 +56,7 @@ public class OuyaTests {
 	[Fact]
 	public void ThePointerOnTheWorldSelectsRightArrowOpensTheNextWorld() {
 		OnTheOuya(() => {
+			Scene.Boot();
 			Scene.Tap("StoryButton");
 			Input.axes["LX"] = 8; // one frame takes the pointer from the centre to the right arrow at (32, 70)
 			Input.axes["LY"] = 17.5f;
