@@ -96,7 +96,7 @@ public class RollSprite : MonoBehaviour {
 		previousBtnMode = newMode;
 	}
 	private void SetModeDisabled(){
-		previousBtnMode = btnMode;
+		if(btnMode != RollEnums.BtnMode.Disabled)previousBtnMode = btnMode;
 		btnMode = RollEnums.BtnMode.Disabled;
 	}
 	public void SetDisabledDelegate(Action disabledAction){
@@ -127,6 +127,7 @@ public class RollSprite : MonoBehaviour {
 		SetModalDelegate(message,newMethod, doAnimate);
 	}
 	public void SetModalDelegate(string message,Action newMethod,bool doAnimate){
+		this.playSound = true;
 		setMode(RollEnums.BtnMode.Modal);
 		modalMessage = message;
 		modalMethod = newMethod;

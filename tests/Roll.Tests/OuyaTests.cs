@@ -24,12 +24,36 @@ public class OuyaTests {
 		OnTheOuya(() => {
 			Scene.Boot();
 			Assert.Equal("StoryButton", ControlPointManager.focusGroup.Current().name);
+			GameObject challenge = GameObject.Find("ChallengeButton");
+			challenge.GetComponent<RollSprite>().cursorDirection = RollEnums.CursorDirection.Below;
 			Scene.Key(KeyCode.RightArrow);
 			Assert.Equal("ChallengeButton", ControlPointManager.focusGroup.Current().name);
+			Assert.True(GameObject.Find("ControlPoint(Clone)").transform.position.y < challenge.transform.position.y);
 			Scene.Key(KeyCode.LeftArrow);
 			Scene.Key(KeyCode.Return);
 			Assert.True(GameObject.Find("Story_0").activeInHierarchy);
 			Assert.Equal("LevelSelectBtn(Clone)", ControlPointManager.focusGroup.Current().name);
+			Scene.Tap("RightArrow");
+			Scene.Tap("LevelSelectBtn"); // the full version's dialog: the arrow reaches its store button
+			Scene.Key(KeyCode.RightArrow);
+			Scene.Key(KeyCode.Return);
+			Assert.Equal("Roll Complete", GameObject.Find("StoreDetailView").transform.Find("Title").GetComponent<SpriteText>().Text);
+		});
+	}
+
+	[Fact]
+	public void TheStickPulledBackAndLetGoThrowsTheChallengeBallAsHardAsItWasPulled() {
+		OnTheOuya(() => {
+			Scene.Boot();
+			Scene.Tap("ChallengeButton", 2);
+			Scene.Tap("ChallengeLevelBtn", 7);
+			Scene.Tap("PlayButton", 5);
+			foreach (float pull in new[] { -1, -1, -0.5f, -0.1f, -0.01f, 0 }) {
+				Input.axes["LY"] = pull;
+				Loop.Frame();
+			}
+			Scene.Run(1);
+			Assert.True(LevelManager.levelController.challengeWon);
 		});
 	}
 

@@ -80,11 +80,21 @@ public class PropsTests {
 		Assert.False(villager.activeSelf);
 		CharacterDead corpse = Object.FindObjectOfType<CharacterDead>();
 		Assert.Equal(70, corpse.chainBonus.pointValue);
+
+		keg.transform.position = new Vector3(50, 1, 0); // a standing keg, and a fast projectile flies into it
+		keg.rigidbody.velocity = Vector3.zero;
+		keg.SetActive(true);
+		GameObject shot = new GameObject("Shot");
+		shot.layer = 16;
+		shot.transform.position = new Vector3(50, 1, -5);
+		shot.AddComponent<SphereCollider>().isTrigger = true;
+		shot.AddComponent<Rigidbody>().useGravity = false;
+		shot.rigidbody.velocity = new Vector3(0, 0, 60);
+		Scene.Run(0.3f);
+		Assert.False(keg.activeSelf);
 	}
 
-	[Fact]
-	public void AParadeWalksItsLoopAndGoesOnWhenOneIsSmashed() {
-		EmptyStoryLevel();
+	static Character[] Parade(int walkers) {
 		GameObject parade = new GameObject("Parade");
 		parade.SetActive(false);
 		foreach (Vector3 p in new[] { new Vector3(-10, 0, -10), new Vector3(10, 0, -10), new Vector3(10, 0, 10), new Vector3(-10, 0, 10) }) {
@@ -94,17 +104,33 @@ public class PropsTests {
 		}
 		WalkingObstacle walk = parade.AddComponent<WalkingObstacle>();
 		walk.character = (GameObject)Resources.Load("Scenes/Props/Walker");
-		walk.numberOfCharacters = 3;
+		walk.numberOfCharacters = walkers;
 		walk.walkSpeed = 5;
 		parade.SetActive(true);
 		Scene.Run(0.2f);
-		Character[] walkers = System.Array.ConvertAll(Object.FindObjectsOfType(typeof(Character)), o => (Character)o);
+		return parade.GetComponentsInChildren<Character>();
+	}
+
+	[Fact]
+	public void AParadeWalksItsLoopAndGoesOnWhenOneIsSmashed() {
+		EmptyStoryLevel();
+		Character[] walkers = Parade(3);
 		Assert.Equal(3, walkers.Length);
 		Vector3 start = walkers[1].transform.position;
 		walkers[0].Kill(new ChainBonus());
 		Scene.Run(2);
 		Assert.False(walkers[0].gameObject.activeSelf);
 		Assert.True(Vector3.Distance(start, walkers[1].transform.position) > 4);
+
+		Character alone = Parade(1).Single();
+		start = alone.transform.position;
+		Scene.Run(1);
+		Assert.True(Vector3.Distance(start, alone.transform.position) > 2);
+	}
+
+	[Fact]
+	public void VaryByStaysWithinHalfTheVarianceEitherSide() {
+		for (int i = 0; i < 20; i++) Assert.InRange(100f.VaryBy(0.2f), 90, 110);
 	}
 
 	[Fact]

@@ -24,5 +24,13 @@ public class RollSpriteTests {
 		Assert.Equal(Vector3.one, g.transform.localScale);
 		Tap(g);
 		Assert.Equal(2, taps);
+		RollSprite sprite = g.GetComponent<RollSprite>();
+		g.renderer.sharedMaterial = new Material();
+		sprite.SetEnabled(false);
+		sprite.SetEnabled(false);
+		sprite.SetEnabled(true);
+		Scene.Run(0.7f);
+		Tap(g);
+		Assert.Equal(3, taps);
 	}
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using RollSaveData;
+using UnityEngine;
 using Xunit;
 
 public class SaveDataTests {
@@ -30,6 +31,21 @@ public class SaveDataTests {
 		stream.Position = 0;
 		SaveData read = new RollSerializer().Deserialize(stream, null, typeof(SaveData)) as SaveData;
 		Assert.Equivalent(original, read, true);
+	}
+
+	[Fact]
+	public void ACorruptSaveLoadsItsBackup() {
+		Scene.Boot();
+		RollData.CurrentPlayer().name = "Rolly";
+		RollData.Save();
+		RollData.Load(); // a good load backs the save up
+		RollData.Load();
+		string save = Application.persistentDataPath + "/roll_save_data.rsd";
+		byte[] bytes = File.ReadAllBytes(save);
+		File.WriteAllBytes(save, bytes[..(bytes.Length / 2)]);
+		RollData.Load();
+		Assert.Equal("Rolly", RollData.CurrentPlayer().name);
+		Assert.Equal(bytes, File.ReadAllBytes(save));
 	}
 
 	[Fact]

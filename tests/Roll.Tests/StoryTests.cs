@@ -58,6 +58,18 @@ public class StoryTests {
 	}
 
 	[Fact]
+	public void ASplashDownPullsTheCameraBackFromTheBall() {
+		Scene.RollJungle1();
+		Scene.Tap("CloseButton", 2);
+		CameraController cam = Camera.main.GetComponent<CameraController>();
+		Transform hero = GameObject.Find("our-hero").transform;
+		float near = Vector3.Distance(cam.transform.position, hero.position);
+		cam.splashDown(1);
+		Scene.Run(1.1f);
+		Assert.True(Vector3.Distance(cam.transform.position, hero.position) > 3 * near);
+	}
+
+	[Fact]
 	public void TheWrongWayArrowShowsOnlyWhenTheBallHeadsAwayFromItsZonesTarget() {
 		Scene.RollJungle1();
 		Scene.Tap("CloseButton", 6);

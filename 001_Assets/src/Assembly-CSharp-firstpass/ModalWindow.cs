@@ -91,6 +91,7 @@ public class ModalWindow : MonoBehaviour
 	/// </summary>
 	private ControlGroup alertControls;
 	private ControlGroup unlockControls;
+	private ControlGroup storeControls;
 	private ControlGroup resetControls;
 	private ControlGroup confirmControls;
 	
@@ -128,6 +129,7 @@ public class ModalWindow : MonoBehaviour
 		// Button groups
 		alertControls 	= new ControlGroup(new List<RollSprite>{okButton});
 		unlockControls 	= new ControlGroup(new List<RollSprite>{cancelButton, unlockButton});
+		storeControls 	= new ControlGroup(new List<RollSprite>{cancelButton, storeButton});
 		resetControls 	= new ControlGroup(new List<RollSprite>{cancelButton, resetButton});
 		confirmControls = new ControlGroup(new List<RollSprite>{cancelButton, goButton});
 		
@@ -234,7 +236,7 @@ public class ModalWindow : MonoBehaviour
 
 		Display();
 		
-		ControlPointManager.EnterGroup(unlockControls);
+		ControlPointManager.EnterGroup(storeControls);
 	}
 	
 	/// <summary>

@@ -191,7 +191,7 @@ public class CameraController : MonoBehaviour {
 	void smoothToHeroView(float distance, float cameraHeight)
 	{
 		behind = (target.rigidbody.velocity.normalized) * -distance;
-		smoothTime = 11f * (1f/(target.rigidbody.velocity.magnitude));
+		smoothTime = 11f * (1f/Mathf.Max(target.rigidbody.velocity.magnitude, 1f));
 		float x = Mathf.SmoothDamp(thisTransform.position.x, target.position.x + behind.x, ref xvelocity, smoothTime);
 		float y = Mathf.SmoothDamp(thisTransform.position.y, target.position.y + cameraHeight + behind.y, ref yvelocity, smoothTime);
 		float z = Mathf.SmoothDamp(thisTransform.position.z, target.position.z + behind.z, ref zvelocity, smoothTime);
@@ -555,7 +555,7 @@ public class CameraController : MonoBehaviour {
 			Vector3 diff = thisTransform.position - hero.position;
 			Vector3 pos = Vector3.Scale(diff, new Vector3(20,5,20)) + thisTransform.position;
 
-			iTween.MoveBy(gameObject, iTween.Hash("position", pos, "time", time, "easetype", iTween.EaseType.easeInOutSine));
+			iTween.MoveTo(gameObject, iTween.Hash("position", pos, "time", time, "easetype", iTween.EaseType.easeInOutSine));
 		}
 	}
 	

@@ -209,7 +209,7 @@ public class Character : MonoBehaviour {
 
             if (willPoot && pootSound != null) {
                 AchievementManager.IncrementAchievement(8);
-				if(!RollModel.allPootMode)
+				if(!RollModel.allPootMode && LevelManager.levelController)
 				{
                 	LevelManager.levelController.scoreAdd(1);
 				}
@@ -221,7 +221,7 @@ public class Character : MonoBehaviour {
             if (wilhelmScream != null)
             {
 
-                audio.PlayOneShot(wilhelmScream);
+                deadPrefab.audio.PlayOneShot(wilhelmScream);
             }
 
 			RollFX.spawnPoints((int)points, thisTransform.position);

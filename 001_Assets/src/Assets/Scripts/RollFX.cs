@@ -190,7 +190,7 @@ public static class RollFX
 
    public static void setDirtMaterial(UnityEngine.Material newMat)
    {
-      UnityEngine.Transform transform1 = UnityEngine.GameObject.Find("GroundDebrisPool").transform;
+      UnityEngine.Transform transform1 = UnityEngine.GameObject.Find("GroundDebrisPool")?.transform;
       if (!(bool) (UnityEngine.Object) transform1)
          return;
       foreach (UnityEngine.Transform transform2 in transform1)

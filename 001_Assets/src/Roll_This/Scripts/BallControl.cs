@@ -135,6 +135,7 @@ public class BallControlChallenge : MonoBehaviour
 				if ( (moveX + moveY) < highMove) {
 					highMoveX = moveX;
 					highMoveY = moveY;
+					highMove = moveX + moveY;
 					highWatermark = Time.time;
 				}
 
@@ -447,7 +448,7 @@ public class BallControlChallenge : MonoBehaviour
 		else
 		{
 			Debug.Log ("Prevented accidental drop.  Velocity:" + averageVelocity.magnitude + "  Z:" + thisTransform.localPosition.z);
-			velocityList = new Vector3[3];
+			velocityList = new Vector3[velocityList.Length];
 		}
 
 	}

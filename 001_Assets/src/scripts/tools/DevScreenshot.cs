@@ -26,7 +26,7 @@ public class DevScreenshot : MonoBehaviour
     {
     	if( Input.GetKeyDown("`") )
 		{
-	        string screenshotPath = Path.Combine( Application.persistentDataPath, "screenshot_" + DateTime.Now.ToUniversalTime().ToString("yyyy:MM:dd:HH:mm:ss:ffff") + ".png" );
+	        string screenshotPath = Path.Combine( Application.persistentDataPath, "screenshot_" + DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd-HH-mm-ss-ffff") + ".png" );
 	        Application.CaptureScreenshot( screenshotPath, highResolutionMultiplier );
 	        Debug.Log( "Saved screenshot: " + screenshotPath );
 		}
@@ -78,7 +78,7 @@ public class DevScreenshot : MonoBehaviour
 	{
 		yield return new WaitForEndOfFrame();
 
-        string screenshotPath = Path.Combine( Application.persistentDataPath, "screenshot_" + DateTime.Now.ToUniversalTime().ToString("yyyy:MM:dd:HH:mm:ss:ffff") + ".png" );
+        string screenshotPath = Path.Combine( Application.persistentDataPath, "screenshot_" + DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd-HH-mm-ss-ffff") + ".png" );
         Application.CaptureScreenshot( screenshotPath, highResolutionMultiplier );
         Debug.Log( "Saved screenshot: " + screenshotPath );
 	}

@@ -36,14 +36,14 @@ public class MeshMerger : MonoBehaviour
 		}
 		
 		Vector3[] verts = new Vector3[totVerts];
-		Vector3[] normals = new Vector3[totNormals];
+		Vector3[] normals = new Vector3[totVerts];
 		Transform[] bones = new Transform[ meshFilters.Length ];
 		
 		Matrix4x4[] bindPoses = new Matrix4x4[ meshFilters.Length ];
 		BoneWeight[] weights = new BoneWeight[ totVerts ];
 		
 		int[] tris = new int[ totTris ];
-		Vector2[] uvs = new Vector2[ totUvs ];
+		Vector2[] uvs = new Vector2[ totVerts ];
 		
 		int vOffset = 0;
 		int nOffset = 0;
@@ -79,6 +79,7 @@ public class MeshMerger : MonoBehaviour
 			{
 				uvs[ uOffset++ ] = v;
 			}
+			nOffset = uOffset = vOffset;
 
 			curBone++;
 

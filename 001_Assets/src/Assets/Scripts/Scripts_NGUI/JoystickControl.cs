@@ -76,7 +76,7 @@ public class JoystickControl : MonoBehaviour {
 			CW.SetLocal_XY (joystick, 0f, 0f);
 			joystick.LookAt(newPosition);
 			joystick.Translate(CW.NewV3_Z(radius));
-			joystick.localRotation = new Quaternion(0f,0f,0f,0f);
+			joystick.localRotation = Quaternion.identity;
 		}
 		xVal = joystick.localPosition.x / radius;
 		yVal = joystick.localPosition.y / radius;

@@ -68,7 +68,7 @@ public static class CW
 	public static float VaryBy(this float theFloat, float percentVariance)
 	{
 		float randValue = Rand.value * percentVariance * theFloat;
-		return theFloat + randValue - (percentVariance * 0.5f);
+		return theFloat + randValue - (percentVariance * theFloat * 0.5f);
 	}
 	
 	public static float Sign(this float f)

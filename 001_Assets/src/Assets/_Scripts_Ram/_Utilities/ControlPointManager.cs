@@ -143,6 +143,7 @@ public static class ControlPointManager
 					}
 					break;
 				case RollEnums.CursorDirection.Below:
+					cursor.transform.eulerAngles = CW.NewV3_Z(0);
 					if (focusGroup.Current().bx)
 					{
 						offset = focusGroup.Current().bx.size.y * 0.5f;

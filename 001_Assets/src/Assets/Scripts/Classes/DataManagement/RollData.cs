@@ -39,10 +39,12 @@ public static class RollData
 			// USE THIS FUNCTION TO LOAD FILE
 			
 			// Read the saveData from a file
-			Stream openFile = File.Open(filePath, FileMode.Open);
-			RollSerializer serializer = new RollSerializer();
-			SaveData retrievedData = serializer.Deserialize(openFile, null, typeof(SaveData)) as SaveData;
-			openFile.Close();
+			SaveData retrievedData;
+			using (Stream openFile = File.Open(filePath, FileMode.Open))
+			{
+				RollSerializer serializer = new RollSerializer();
+				retrievedData = serializer.Deserialize(openFile, null, typeof(SaveData)) as SaveData;
+			}
 			
 			// Makes sure we don't have hackers!
 			string oldHash = retrievedData.dataHash;
@@ -92,6 +94,7 @@ public static class RollData
 
 				Debug.Log("Load Successful.  Object was serialized at " + deserializedData.serializationDate + ".  Creating backup.");
 				
+                File.Delete(backupFilePath);
                 File.Copy(filePath, backupFilePath, true);
                 File.SetAttributes(backupFilePath, FileAttributes.Hidden);
 			}

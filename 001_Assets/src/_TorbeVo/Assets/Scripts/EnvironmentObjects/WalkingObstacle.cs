@@ -78,7 +78,7 @@ public class WalkingObstacle : MonoBehaviour {
 			transform.localScale = CW.NewV3(1);
 		}
 		
-		if(character == null  || initialWPs.Length < 2 || numberOfCharacters < 2){
+		if(character == null  || initialWPs.Length < 2 || numberOfCharacters < 1){
 			Debug.Log("Error starting walking obstacle");
 			gameObject.SetActive(false);
 			return;	

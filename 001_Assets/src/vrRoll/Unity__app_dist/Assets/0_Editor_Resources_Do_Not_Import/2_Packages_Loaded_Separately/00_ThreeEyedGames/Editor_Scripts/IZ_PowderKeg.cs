@@ -41,7 +41,7 @@ public class PowderKeg : MonoBehaviour
 		if (c.gameObject.layer == 16)	//projectile
 		{
 			//this is the same as the collider, but it does detonate if the physics route doesn't
-			if (rigidbody.velocity.sqrMagnitude > impactExplosionThreshold)
+			if ((c.rigidbody.velocity - rigidbody.velocity).sqrMagnitude > impactExplosionThreshold)
 			{
 				checkCollision(c.gameObject);
 			}
