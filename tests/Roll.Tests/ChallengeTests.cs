@@ -4,10 +4,7 @@ using Xunit;
 public class ChallengeTests {
 	// The first Jungle challenge, thrown by dragging the ball from where it sits on screen.
 	static void Throw(float x, float y) {
-		Scene.Boot();
-		Scene.Tap("ChallengeButton", 2);
-		Scene.Tap("ChallengeLevelBtn", 7);
-		Scene.Tap("PlayButton", 5);
+		Scene.PlayJungleChallenge1();
 		Program.TouchAt(new Vector2(640, 93));
 		Program.TouchAt(new Vector2(x, y));
 		Program.Release();

@@ -44,10 +44,7 @@ public class OuyaTests {
 	[Fact]
 	public void TheStickPulledBackAndLetGoThrowsTheChallengeBallAsHardAsItWasPulled() {
 		OnTheOuya(() => {
-			Scene.Boot();
-			Scene.Tap("ChallengeButton", 2);
-			Scene.Tap("ChallengeLevelBtn", 7);
-			Scene.Tap("PlayButton", 5);
+			Scene.PlayJungleChallenge1();
 			foreach (float pull in new[] { -1, -1, -0.5f, -0.1f, -0.01f, 0 }) {
 				Input.axes["LY"] = pull;
 				Loop.Frame();

@@ -37,6 +37,13 @@ static class Scene {
 		Tap("LevelSelectBtn", 4);
 		Tap("HitArea", 3);
 	}
+	// The first Jungle challenge from the title screen, played: the ball waits to be thrown.
+	public static void PlayJungleChallenge1() {
+		Boot();
+		Tap("ChallengeButton", 2);
+		Tap("ChallengeLevelBtn", 7);
+		Tap("PlayButton", 5);
+	}
 	public static string Message() { return ModalWindow.instance.transform.Find("MessageText").GetComponent<SpriteText>().Text; }
 	public static void Tap(string button, float seconds = 1, int n = 1) {
 		Program.Tap(button, n);
