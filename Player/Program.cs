@@ -1,5 +1,5 @@
 // The start of Roll: does the host's part that Unity would do. It builds the root objects of each scene the game
-// loads (from the views under 001_Assets/Resources/Scenes), runs the frames, and reads typed commands from standard input.
+// loads (from the views under Assets/Resources/Scenes), runs the frames, and reads typed commands from standard input.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Part of the stand-in for Unity's engine: Resources.Load from 001_Assets/Resources, the prefab reader, and Instantiate's copy.
+// Part of the stand-in for Unity's engine: Resources.Load from Assets/Resources, the prefab reader, and Instantiate's copy.
 //
 // A prefab is a text file (.prefab), one thing a line; tabs make a line belong to the line above it with one tab less:
 //   # a comment
@@ -27,8 +27,8 @@ namespace UnityEngine {
 		static string Find() {
 			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-					if (Directory.Exists(Path.Combine(d.FullName, "001_Assets"))) return Path.Combine(d.FullName, "001_Assets");
-			return "001_Assets";
+					if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Resources"))) return Path.Combine(d.FullName, "Assets");
+			return "Assets";
 		}
 
 		// Case-insensitive, without the extension, as Unity matches it on a device; null when there is no such file.
