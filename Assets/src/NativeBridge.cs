@@ -20,7 +20,7 @@ public static class NativeBridge
 	static string achievementID_Prefix = "grp.roll_achieve_";
 
 	//android
-	#region afDEFINES
+	#region DEFINES
 	//****GENERAL
 	public static bool purchasingInitialized {
 		get;
@@ -83,7 +83,7 @@ public static class NativeBridge
 		InitLeaderboardsAndAchievements ();
 		InitPurchasing ();
 	}
-	#region aOVERRIDEABLES
+	#region OVERRIDEABLES
 	static void InitLeaderboardsAndAchievements ()
 	{
 		leaderboardStatus = RollEnums.LeaderboardStatus.Unavailable;
@@ -203,7 +203,7 @@ public static class NativeBridge
 	
 	
 	
-	#region daANDROID
+	#region ANDROID
 	
 	
 	
@@ -229,7 +229,7 @@ public static class NativeBridge
 			AmazonIAPManager.purchaseSuccessfulEvent += AmazonCompletePurchase;
 			AmazonIAPManager.purchaseFailedEvent += AmazonPurchaseFailed;
 			
-			AmazonIAP.initiateItemDataRequest (RollStore.GetRleaseSKUs ());
+			AmazonIAP.initiateItemDataRequest (RollStore.GetReleaseSKUs ());
 			break;
 		case RollEnums.RollRelease.Droid_OUYA:
 			OuyaSDK.registerProductListListener (new OuyaSDK.CancelIgnoringIapResponseListener<List<OuyaSDK.Product>> () {
@@ -241,11 +241,11 @@ public static class NativeBridge
 				onFailure = OuyaPurchaseFailed
 			});
 			
-			List<OuyaSDK.Purchasable> AllRleaseProducts = new List<OuyaSDK.Purchasable> ();
-			foreach (string thisSKU in RollStore.GetRleaseSKUs()) {
-				AllRleaseProducts.Add (new OuyaSDK.Purchasable (thisSKU));
+			List<OuyaSDK.Purchasable> allReleaseProducts = new List<OuyaSDK.Purchasable> ();
+			foreach (string thisSKU in RollStore.GetReleaseSKUs()) {
+				allReleaseProducts.Add (new OuyaSDK.Purchasable (thisSKU));
 			}
-			OuyaSDK.requestProductList (AllRleaseProducts, OuyaSDK.getProductListListener ());
+			OuyaSDK.requestProductList (allReleaseProducts, OuyaSDK.getProductListListener ());
 			break;
 		default:
 			break;
@@ -274,7 +274,7 @@ public static class NativeBridge
 	{
 		UnityEngine.Debug.Log ("Google billing available");
 		
-		GoogleIAB.queryInventory (RollStore.GetRleaseSKUs ());
+		GoogleIAB.queryInventory (RollStore.GetReleaseSKUs ());
 	}
 	static void GoogleBillingNotAvailable (string message)
 	{

@@ -33,7 +33,7 @@ public static class RollAudio
 		RollData.Save ();
 	}
 	
-	public static void setMuisc (bool newStatus)
+	public static void setMusic (bool newStatus)
 	{
 		RollData.CurrentPlayer ().musicOn = newStatus;
 		RollData.Save ();

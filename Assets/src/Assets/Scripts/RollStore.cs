@@ -44,7 +44,7 @@ public class RollStore : MonoBehaviour {
 		}
 	}
 
-	public static string[] GetRleaseSKUs(){
+	public static string[] GetReleaseSKUs(){
 		string[] allSKUS = new string[releaseProducts.Count];
 		for(int i = 0; i < releaseProducts.Count; i++){
 			allSKUS[i] = (string)releaseProducts[i];

@@ -258,9 +258,9 @@ public class TitleMenu : MenuScreen {
 	
 	void ToggleMusic () {
 		if (RollAudio.isMusicOn()) {
-			RollAudio.setMuisc( false );
+			RollAudio.setMusic( false );
 		} else {
-			RollAudio.setMuisc( true );
+			RollAudio.setMusic( true );
 		}
 		setMusicState();
 	}
