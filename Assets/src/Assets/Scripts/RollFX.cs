@@ -36,7 +36,7 @@ public static class RollFX
       RollFX.sparklePrefabs = new UnityEngine.Transform[3]{ RollFX.loadFX("PowerUpSparkleO"), RollFX.loadFX("PowerUpSparkleR"), RollFX.loadFX("PowerUpSparkleY")};
       RollFX.pointPrefabs = new UnityEngine.Transform[RollModel.pointValues.Length - 1];
       for (int index = 0; index < RollFX.pointPrefabs.Length; ++index)
-         RollFX.pointPrefabs[index] = RollFX.loadFX("PointCallouts/pointPrefab" + (object) RollModel.pointValues[index]);
+         RollFX.pointPrefabs[index] = RollFX.loadFX("PointCallouts/pointPrefab" + RollModel.pointValues[index]);
       PoolManager.Pools.Create("Impacts");
       RollFX.setupPool(4 * RollFX.countMultiplier, "Impacts", RollFX.impactPrefab);
       PoolManager.Pools.Create("BlueImpacts");
@@ -67,8 +67,7 @@ public static class RollFX
 
    private static UnityEngine.Transform loadFX(string prefabPath)
    {
-      UnityEngine.GameObject gameObject = UnityEngine.Resources.Load("RollFX/" + prefabPath) as UnityEngine.GameObject;
-      return gameObject.transform;
+      return (UnityEngine.Resources.Load("RollFX/" + prefabPath) as UnityEngine.GameObject).transform;
    }
 
    private static void setupPool(int maxInstances, string poolName, UnityEngine.Transform prefabTarget)
@@ -89,7 +88,7 @@ public static class RollFX
      bool pointAtCamera)
    {
       UnityEngine.Transform transform = PoolManager.Pools[poolName].Spawn(prefab);
-      if ((bool) (UnityEngine.Object) transform)
+      if (transform)
       {
          transform.position = target;
          if (pointAtCamera)
@@ -101,7 +100,7 @@ public static class RollFX
 
    public static void lookAtCameraOnce(UnityEngine.Transform target)
    {
-      if (!(bool) (UnityEngine.Object) RollFX.mainCamera)
+      if (!RollFX.mainCamera)
          return;
       target.LookAt(RollFX.mainCamera.position);
    }
@@ -158,14 +157,14 @@ public static class RollFX
 
    public static void spawnPoints(int pointIndex, UnityEngine.Vector3 target)
    {
-      if (pointIndex == 19)
+      if (pointIndex == (int) RollModel.points.Zero)
          return;
       if (pointIndex >= RollModel.pointValues.Length)
          pointIndex = RollModel.pointValues.Length - 2;
       if (LevelManager.currentMode != RollEnums.GameMode.Story)
          return;
       RollFX.newPoint = RollFX.spawnFromPool("Points", RollFX.pointPrefabs[pointIndex], target, 0.6f, true);
-      if (!(bool) (UnityEngine.Object) RollFX.newPoint)
+      if (!RollFX.newPoint)
          return;
       RollFX.newPoint.Translate(new UnityEngine.Vector3(0.0f, 3f, -10f));
       RollFX.lookAtCameraOnce(RollFX.newPoint);
@@ -180,18 +179,18 @@ public static class RollFX
       float y = target.y;
       float z = target.z + UnityEngine.Random.Range(-8, 8);
       UnityEngine.Transform transform = PoolManager.Pools["Sparkles"].Spawn(RollFX.sparklePrefabs[RollFX.sparkleOption]);
-      if (!(bool) (UnityEngine.Object) transform)
+      if (!transform)
          return;
       transform.position = new UnityEngine.Vector3(x, y, z);
       RollFX.lookAtCameraOnce(transform);
-      iTween.MoveTo(transform.gameObject, iTween.Hash((object) "y", (object) (transform.position.y + 10f), (object) "time", (object) 0.9, (object) "easetype", (object) iTween.EaseType.linear));
+      iTween.MoveTo(transform.gameObject, iTween.Hash("y", transform.position.y + 10f, "time", 0.9, "easetype", iTween.EaseType.linear));
       PoolManager.Pools["Sparkles"].Despawn(transform, 1f);
    }
 
    public static void setDirtMaterial(UnityEngine.Material newMat)
    {
       UnityEngine.Transform transform1 = UnityEngine.GameObject.Find("GroundDebrisPool")?.transform;
-      if (!(bool) (UnityEngine.Object) transform1)
+      if (!transform1)
          return;
       foreach (UnityEngine.Transform transform2 in transform1)
       {
@@ -200,7 +199,7 @@ public static class RollFX
             foreach (UnityEngine.Transform transform4 in transform3)
             {
                UnityEngine.Renderer renderer = transform4.renderer;
-               if ((bool) (UnityEngine.Object) renderer)
+               if (renderer)
                   renderer.sharedMaterial = newMat;
             }
          }

@@ -11,7 +11,7 @@ public static class RollModel
    public static bool gameInPlay;
    public static bool allPootMode = false;
    public static float origTimeScale;
-   public static GameObject sparkleVision = (GameObject) null;
+   public static GameObject sparkleVision = null;
    public static MenuSystem menuSystem;
    public static bool wilhelmMode = false;
    private static float minutes;
@@ -81,8 +81,8 @@ public static class RollModel
    {
       if (RollModel.gameHasInitialized)
          return;
-      UnityEngine.Debug.Log((object) "== Initializing Game =======================");
-      UnityEngine.Debug.Log((object) ("== Build # " + (object) RollModel.buildNumber));
+      UnityEngine.Debug.Log("== Initializing Game =======================");
+      UnityEngine.Debug.Log("== Build # " + RollModel.buildNumber);
       RollModel.gameHasInitialized = true;
       AchievementManager.Init();
       LevelManager.Init();
@@ -102,23 +102,23 @@ public static class RollModel
 
    public static void TraceDevInfo()
    {
-      UnityEngine.Debug.Log((object) "== System Info =============================");
-      UnityEngine.Debug.Log((object) "System Configuration:");
-      UnityEngine.Debug.Log((object) ("---> Device Model......" + SystemInfo.deviceModel));
-      UnityEngine.Debug.Log((object) ("---> Device Type......." + (object) SystemInfo.deviceType));
-      UnityEngine.Debug.Log((object) ("---> Operating System.." + SystemInfo.operatingSystem));
-      UnityEngine.Debug.Log((object) ("---> Processor........." + SystemInfo.processorType));
-      UnityEngine.Debug.Log((object) ("---> System Memory....." + (object) SystemInfo.systemMemorySize));
-      UnityEngine.Debug.Log((object) ("---> GPU Name.........." + SystemInfo.graphicsDeviceName));
-      UnityEngine.Debug.Log((object) ("---> GPU ID............" + (object) SystemInfo.graphicsDeviceID));
-      UnityEngine.Debug.Log((object) ("---> GPU Vendor........" + (object) SystemInfo.graphicsDeviceVendor));
-      UnityEngine.Debug.Log((object) ("---> GPU Version......." + (object) SystemInfo.graphicsDeviceVersion));
-      UnityEngine.Debug.Log((object) ("---> Graphics Memory..." + (object) SystemInfo.graphicsMemorySize));
-      UnityEngine.Debug.Log((object) ("---> Screen Width......" + (object) Screen.width));
-      UnityEngine.Debug.Log((object) ("---> Screen Height....." + (object) Screen.height));
-      UnityEngine.Debug.Log((object) ("---> Screen DPI........" + (object) Screen.dpi));
-      UnityEngine.Debug.Log((object) ("---> File Path........." + Application.persistentDataPath));
-      UnityEngine.Debug.Log((object) "============================================");
+      UnityEngine.Debug.Log("== System Info =============================");
+      UnityEngine.Debug.Log("System Configuration:");
+      UnityEngine.Debug.Log("---> Device Model......" + SystemInfo.deviceModel);
+      UnityEngine.Debug.Log("---> Device Type......." + SystemInfo.deviceType);
+      UnityEngine.Debug.Log("---> Operating System.." + SystemInfo.operatingSystem);
+      UnityEngine.Debug.Log("---> Processor........." + SystemInfo.processorType);
+      UnityEngine.Debug.Log("---> System Memory....." + SystemInfo.systemMemorySize);
+      UnityEngine.Debug.Log("---> GPU Name.........." + SystemInfo.graphicsDeviceName);
+      UnityEngine.Debug.Log("---> GPU ID............" + SystemInfo.graphicsDeviceID);
+      UnityEngine.Debug.Log("---> GPU Vendor........" + SystemInfo.graphicsDeviceVendor);
+      UnityEngine.Debug.Log("---> GPU Version......." + SystemInfo.graphicsDeviceVersion);
+      UnityEngine.Debug.Log("---> Graphics Memory..." + SystemInfo.graphicsMemorySize);
+      UnityEngine.Debug.Log("---> Screen Width......" + Screen.width);
+      UnityEngine.Debug.Log("---> Screen Height....." + Screen.height);
+      UnityEngine.Debug.Log("---> Screen DPI........" + Screen.dpi);
+      UnityEngine.Debug.Log("---> File Path........." + Application.persistentDataPath);
+      UnityEngine.Debug.Log("============================================");
    }
 
    public static bool CheckForModals()
@@ -154,19 +154,19 @@ public static class RollModel
          inputArray = new T[0];
       if (inputArray.Length >= masterArray.Length)
          return inputArray;
-      UnityEngine.Debug.Log((object) ("Validation adding " + (object) (masterArray.Length - inputArray.Length) + " of type " + (object) new T()));
+      UnityEngine.Debug.Log("Validation adding " + (masterArray.Length - inputArray.Length) + " of type " + new T());
       T[] objArray = new T[masterArray.Length];
       for (int index = 0; index < inputArray.Length; ++index)
          objArray[index] = inputArray[index];
-      for (int length = inputArray.Length; length < masterArray.Length; ++length)
-         objArray[length] = new T();
+      for (int index = inputArray.Length; index < masterArray.Length; ++index)
+         objArray[index] = new T();
       return objArray;
    }
 
    public static string TimeFormat(int rawTime)
    {
-      RollModel.minutes = (float) Mathf.FloorToInt((float) rawTime / 60f);
-      RollModel.seconds = (float) Mathf.FloorToInt((float) rawTime % 60f);
+      RollModel.minutes = Mathf.FloorToInt(rawTime / 60f);
+      RollModel.seconds = Mathf.FloorToInt(rawTime % 60f);
       RollModel.secondsStr = RollModel.seconds.ToString("00");
       return RollModel.minutes.ToString() + ":" + RollModel.secondsStr;
    }
